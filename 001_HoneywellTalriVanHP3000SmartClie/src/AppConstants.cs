@@ -242,22 +242,4 @@ namespace Honeywell.TalriVan.HP3000SmartClient.Common
 			_settingsFileName = "Settings.settings";
         }
     }
-
-    /// <summary>
-    /// Exception thrown when Settings class are not defined in the configuration file
-    /// </summary>
-    public class SettingsMissingFromAPPConfigException : Exception
-    {
-        public SettingsMissingFromAPPConfigException(string message) : base(message) { }
-        public SettingsMissingFromAPPConfigException(string message, Exception inner) : base(message, inner) { }
-    }
-
-    /// <summary>
-    /// Exception thrown when Binding class are not defined in the configuration file
-    /// </summary>
-    public class BindingMissingFromAPPConfigException : Exception
-    {
-        public BindingMissingFromAPPConfigException(string message) : base(message) { }
-        public BindingMissingFromAPPConfigException(string message, Exception inner) : base(message, inner) { }
-    }
 }

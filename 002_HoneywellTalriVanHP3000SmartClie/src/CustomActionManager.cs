@@ -3,6 +3,7 @@ using System.Configuration;
 using System.Diagnostics;
 using System.IO;
 using System.Xml;
+using Honeywell.TalriVan.HP3000SmartClient.Common;
 
 
 namespace Honeywell.TalriVan.HP3000SmartClient.InstallerCustomAction

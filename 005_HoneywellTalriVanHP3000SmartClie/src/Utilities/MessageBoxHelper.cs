@@ -1,6 +1,7 @@
 using System.Windows;
 using MahApps.Metro.Controls;
 using MahApps.Metro.Controls.Dialogs;
+using Honeywell.TalriVan.HP3000SmartClient.Common;
 
 namespace Honeywell.TalriVan.HP3000SmartClient.Utilities
 {
