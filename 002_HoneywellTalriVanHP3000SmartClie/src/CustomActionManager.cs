@@ -196,9 +196,9 @@ namespace Honeywell.TalriVan.HP3000SmartClient.InstallerCustomAction
 
                 Directory.CreateDirectory(filePath);
 
-                // The settings file name is the same as its folder name, for example
-                // "<folder>\App\App".
-                filePath = filePath + Path.DirectorySeparatorChar + appName;
+                // The settings file is the one the programs read, for example
+                // "<folder>\App\Settings.settings".
+                filePath = filePath + Path.DirectorySeparatorChar + "Settings.settings";
                 XmlDocument document = new XmlDocument();
 
                 if (File.Exists(filePath))
