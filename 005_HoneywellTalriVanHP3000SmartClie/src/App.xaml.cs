@@ -86,6 +86,8 @@ namespace Honeywell.TalriVan.HP3000SmartClient
             // is opened.
             if (!createdNew) return;
             LogUtility.Logger.LogRaw("<Strong>Application Starting: OnStartup</Strong><br/>");
+            // The admin/developer shell opens instead of the end-user window when started with /admin.
+            if (Array.IndexOf(e.Args, "/admin") >= 0) StartupUri = new Uri("MainWindow.xaml", UriKind.Relative);
             base.OnStartup(e);
         }
 
