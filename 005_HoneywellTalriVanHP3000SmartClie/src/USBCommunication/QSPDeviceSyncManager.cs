@@ -18,8 +18,6 @@ using Honeywell.TalriVan.HP3000SmartClient.ViewModel;
 using Honeywell.TalriVan.HP3000SmartClient.Utilities;
 using Honeywell.TalriVan.HP3000SmartClient.Common;
 using Honeywell.TalriVan.HP3000SmartClient.DownloadCenter;
-using Honeywell.TalriVan.HP3000SmartClient.Resources;
-using Honeywell.TalriVan.HP3000SmartClient.Utilities.UnZipFiles;
 
 
 #endregion

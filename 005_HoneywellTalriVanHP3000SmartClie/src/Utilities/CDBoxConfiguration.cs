@@ -437,11 +437,11 @@ namespace Honeywell.TalriVan.HP3000SmartClient.Utilities
         {            
             // id is the product number as text. The same Int16 value indexes ProdMenuItems and
             // ProdMenus directly.
-            Int16 totalParameters = hp2000DbParser.ProdMenuItems[Convert.ToInt16(id)];
+            Int16 totalParameters = (Int16)hp2000DbParser.ProdMenuItems[Convert.ToInt16(id)];
             for (Int16 i = 0; i < totalParameters; ++i)
             {
                 CDBoxParameter cdBoxParameter = new CDBoxParameter() { };
-                Int16 n = hp2000DbParser.ProdMenus[Convert.ToInt16(id), i];
+                Int16 n = (Int16)hp2000DbParser.ProdMenus[Convert.ToInt16(id), i];
                 string menuName = hp2000DbParser.MenuDescription[n];
                 if (menuName != "Secret_Parameters")
                 {

@@ -1,7 +1,6 @@
 using GalaSoft.MvvmLight.Command;
 using Honeywell.TalriVan.HP3000SmartClient.Common;
 using Honeywell.TalriVan.HP3000SmartClient.DownloadCenter;
-using Honeywell.TalriVan.HP3000SmartClient.TransferManager.Model;
 using Honeywell.TalriVan.HP3000SmartClient.Utilities;
 using MahApps.Metro.Controls;
 using System;

@@ -7,7 +7,6 @@ using GalaSoft.MvvmLight;
 using GalaSoft.MvvmLight.Command;
 using Honeywell.TalriVan.HP3000SmartClient.ViewModel;
 using Honeywell.TalriVan.HP3000SmartClient.Model;
-using Honeywell.TalriVan.HP3000SmartClient.DAL;
 using Honeywell.TalriVan.HP3000SmartClient.Views;
 using System.Windows;
 using Honeywell.TalriVan.HP3000SmartClient.USBCommunication;
@@ -15,7 +14,6 @@ using Honeywell.TalriVan.HP3000SmartClient.Model.Interfaces;
 using Honeywell.TalriVan.HP3000SmartClient.Model.Services;
 using Honeywell.TalriVan.HP3000SmartClient.Utilities;
 using Honeywell.TalriVan.HP3000SmartClient.DownloadCenter;
-using Honeywell.TalriVan.HP3000SmartClient.TransferManager.Model;
 
 namespace Honeywell.TalriVan.HP3000SmartClient.ViewModel
 {

@@ -5,14 +5,12 @@ using GalaSoft.MvvmLight;
 using GalaSoft.MvvmLight.Command;
 using Honeywell.TalriVan.HP3000SmartClient.ViewModel;
 using Honeywell.TalriVan.HP3000SmartClient.Model;
-using Honeywell.TalriVan.HP3000SmartClient.DAL;
 using Honeywell.TalriVan.HP3000SmartClient.Views;
 using System.Windows;
 using Honeywell.TalriVan.HP3000SmartClient.USBCommunication;
 using System.Collections.ObjectModel;
 using Honeywell.TalriVan.HP3000SmartClient.Model.Interfaces;
 using Honeywell.TalriVan.HP3000SmartClient.Model.Services;
-using Honeywell.TalriVan.HP3000SmartClient.Test.USBCommunication;
 
 namespace Honeywell.TalriVan.HP3000SmartClient.ViewModel
 {

@@ -1,8 +1,6 @@
 using GalaSoft.MvvmLight;
 using GalaSoft.MvvmLight.Command;
 using Honeywell.TalriVan.HP3000SmartClient.Common;
-using Honeywell.TalriVan.HP3000SmartClient.Service.Log;
-using Honeywell.TalriVan.HP3000SmartClient.Service.Multilingual;
 using Honeywell.TalriVan.HP3000SmartClient.ViewModel.TreeView;
 using System;
 

@@ -6,13 +6,10 @@ namespace Honeywell.TalriVan.HP3000SmartClient.ViewModel
     using System.Linq;
     using Honeywell.TalriVan.HP3000SmartClient.Model;
     using System.Data.Entity;
-    using Honeywell.TalriVan.HP3000SmartClient.Resources.Localization;
     using Honeywell.TalriVan.HP3000SmartClient.Common;
     using Ionic.Zip;
     using Honeywell.TalriVan.HP3000SmartClient.Utilities;
-    using Honeywell.TalriVan.DownloadCenter.Core;
     using System.Windows;
-    using Honeywell.TalriVan.HP3000SmartClient.Application;
     using Honeywell.TalriVan.HP3000SmartClient.Views;
     #endregion
 

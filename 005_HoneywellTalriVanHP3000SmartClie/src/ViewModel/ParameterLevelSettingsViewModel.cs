@@ -1,7 +1,6 @@
 using Honeywell.TalriVan.HP3000SmartClient.Model;
 using Honeywell.TalriVan.HP3000SmartClient.Model.Services;
 using Honeywell.TalriVan.HP3000SmartClient.Utilities;
-using Honeywell.TalriVan.HP3000SmartClient.ViewModel.Shell;
 using GalaSoft.MvvmLight.Command;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;

@@ -6,7 +6,6 @@ namespace Honeywell.TalriVan.HP3000SmartClient.ViewModel
     using System.Windows;
     using Honeywell.TalriVan.HP3000SmartClient.Utilities;
     using System.Linq;
-    using Honeywell.TalriVan.HP3000SmartClient.Resources.Localization;
     using Honeywell.TalriVan.HP3000SmartClient.Views;
 
     /// <summary>

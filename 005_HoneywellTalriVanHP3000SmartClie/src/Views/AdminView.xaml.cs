@@ -1,6 +1,5 @@
 using System.Windows;
 using System.Windows.Controls;
-using QuickSetProSC.ViewModels.Admin;
 
 namespace Honeywell.TalriVan.HP3000SmartClient.Views
 {

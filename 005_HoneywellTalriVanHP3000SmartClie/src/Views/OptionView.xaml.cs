@@ -1,9 +1,5 @@
 using System.Windows;
 using System.Windows.Controls;
-using Honeywell.TalriVan.HP3000SmartClient.ViewModels;
-using Honeywell.TalriVan.HP3000SmartClient.Business.Models;
-using Honeywell.TalriVan.HP3000SmartClient.Helpercode;
-using MahApps.Metro.Controls;
 
 namespace Honeywell.TalriVan.HP3000SmartClient.Views
 {

@@ -1,7 +1,4 @@
 using System.Windows.Controls;
-using Honeywell.TalriVan.HP3000SmartClient.Business.Models;
-using Honeywell.TalriVan.HP3000SmartClient.Helpercode;
-using Honeywell.TalriVan.HP3000SmartClient.ViewModels;
 
 namespace Honeywell.TalriVan.HP3000SmartClient.Views
 {

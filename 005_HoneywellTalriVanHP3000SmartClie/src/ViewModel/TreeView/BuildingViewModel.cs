@@ -1,11 +1,7 @@
-using Honeywell.TalriVan.HP3000SmartClient.ViewModel.ProductSelector;
 using Honeywell.TalriVan.HP3000SmartClient.Views;
-using Honeywell.TalriVan.HP3000SmartClient.Views.FloorTab;
-using Honeywell.TalriVan.HP3000SmartClient.Views.QuickSetup;
 using GalaSoft.MvvmLight.Command;
 using System;
 using System.Windows;
-using Honeywell.TalriVan.HP3000SmartClient.Model.Floors;
 
 namespace Honeywell.TalriVan.HP3000SmartClient.ViewModel.TreeView
 {

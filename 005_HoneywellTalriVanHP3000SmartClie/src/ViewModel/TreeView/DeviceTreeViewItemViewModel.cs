@@ -5,9 +5,7 @@ using System.IO;
 using Honeywell.TalriVan.HP3000SmartClient.Views;
 using System.Windows;
 using GalaSoft.MvvmLight.Command;
-using Honeywell.TalriVan.HP3000SmartClient.Views.QuickSetup;
 using Honeywell.TalriVan.HP3000SmartClient.DragDropBehaviour;
-using Honeywell.TalriVan.HP3000SmartClient.Views.FloorTab;
 
 namespace Honeywell.TalriVan.HP3000SmartClient.ViewModel.TreeView
 {
