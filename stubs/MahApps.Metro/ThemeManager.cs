@@ -67,16 +67,23 @@ namespace MahApps.Metro
         public static Tuple<AppTheme, Accent> DetectAppStyle(Application app)
         {
             var merged = app.Resources.MergedDictionaries;
-            AppTheme theme = AppThemes.FirstOrDefault(t => merged.Any(d => d.Source == t.ResourceAddress)) ?? AppThemes[0];
-            Accent accent = Accents.FirstOrDefault(a => merged.Any(d => d.Source == a.ResourceAddress)) ?? Accents[0];
+            AppTheme theme = AppThemes.FirstOrDefault(t => merged.Any(d => IsOf(d, t))) ?? AppThemes[0];
+            Accent accent = Accents.FirstOrDefault(a => merged.Any(d => IsOf(d, a))) ?? Accents[0];
             return Tuple.Create(theme, accent);
+        }
+
+        // True for the dictionary of that theme or accent, whether merged by absolute or relative pack URI.
+        private static bool IsOf(ResourceDictionary dictionary, Accent accent)
+        {
+            return dictionary.Source != null && dictionary.Source.OriginalString.EndsWith(
+                "MahApps.Metro;component/Styles/Accents/" + accent.Name + ".xaml", StringComparison.OrdinalIgnoreCase);
         }
 
         /// <summary>Replaces the application's merged theme and accent dictionaries with the given ones.</summary>
         public static void ChangeAppStyle(Application app, Accent newAccent, AppTheme newTheme)
         {
             var merged = app.Resources.MergedDictionaries;
-            foreach (var old in merged.Where(d => Accents.Concat(AppThemes).Any(a => a.ResourceAddress == d.Source)).ToList())
+            foreach (var old in merged.Where(d => Accents.Concat(AppThemes).Any(a => IsOf(d, a))).ToList())
                 merged.Remove(old);
             merged.Add(newTheme.Resources);
             merged.Add(newAccent.Resources);
