@@ -1,4 +1,5 @@
 using System.Data.Entity;
+using System.Data.Entity.ModelConfiguration.Conventions;
 using System.Linq;
 
 namespace Honeywell.TalriVan.HP3000SmartClient.Model
@@ -12,6 +13,14 @@ namespace Honeywell.TalriVan.HP3000SmartClient.Model
         public HP3000Entities()
             : base("name=HP3000Entities")
         {
+        }
+
+        /// <summary>
+        /// Tables are named like their entity (Product, Group, ...).
+        /// </summary>
+        protected override void OnModelCreating(DbModelBuilder modelBuilder)
+        {
+            modelBuilder.Conventions.Remove<PluralizingTableNameConvention>();
         }
 
         public DbSet<AccessibilityLevel> AccessibilityLevels { get; set; }

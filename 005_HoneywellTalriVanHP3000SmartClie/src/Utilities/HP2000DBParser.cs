@@ -893,5 +893,11 @@ namespace Honeywell.TalriVan.HP3000SmartClient.Utilities
             }
 
         }
+
+        /// <summary>
+        /// Legacy group type ids given to CD-box groups (0 = none); CDBoxConfiguration takes ids
+        /// below 6 as legacy types. Nested so it hides the GroupType entity only here.
+        /// </summary>
+        private enum GroupType { Channel = 1, Switch = 2, Detector = 3, Common = 4 }
     }
 }
