@@ -1,5 +1,4 @@
 using Honeywell.TalriVan.HP3000SmartClient.Model.Services;
-using Honeywell.TalriVan.HP3000SmartClient.Model.EntityManager;
 using System.Collections.Generic;
 
 namespace Honeywell.TalriVan.HP3000SmartClient.Model.Interfaces

@@ -1,4 +1,3 @@
-using Honeywell.TalriVan.HP3000SmartClient.Model.EntityManager;
 
 namespace Honeywell.TalriVan.HP3000SmartClient.Model.Interfaces
 {

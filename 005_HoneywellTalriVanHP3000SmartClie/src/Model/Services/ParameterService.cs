@@ -25,7 +25,7 @@ namespace Honeywell.TalriVan.HP3000SmartClient.Model.Services
 
         public List<ParameterDetail> GetAllParameters(int productId)
         {
-            return null;
+            return _db.GetAllParametersForProduct(productId).ToList();
         }
 
         public ParameterDetail GetParameter(int parameterId)

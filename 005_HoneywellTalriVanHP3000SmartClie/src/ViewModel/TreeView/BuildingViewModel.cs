@@ -5,7 +5,6 @@ using Honeywell.TalriVan.HP3000SmartClient.Views.QuickSetup;
 using GalaSoft.MvvmLight.Command;
 using System;
 using System.Windows;
-using Honeywell.TalriVan.HP3000SmartClient.Model.Floors;
 
 namespace Honeywell.TalriVan.HP3000SmartClient.ViewModel.TreeView
 {
