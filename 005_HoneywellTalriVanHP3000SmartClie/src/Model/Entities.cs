@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.ComponentModel.DataAnnotations;
 using System.ComponentModel.DataAnnotations.Schema;
 using System.Linq;
+using Honeywell.TalriVan.HP3000SmartClient.USBCommunication;
 
 namespace Honeywell.TalriVan.HP3000SmartClient.Model
 {
@@ -350,7 +351,8 @@ namespace Honeywell.TalriVan.HP3000SmartClient.Model
     #region Results
 
     /// <summary>
-    /// Rows the context computes from the tables (not mapped).
+    /// Rows the context computes from the tables; [NotMapped] marks what no table holds (binary
+    /// records of the device database, UI flags).
     /// </summary>
     public class User
     {
@@ -359,6 +361,7 @@ namespace Honeywell.TalriVan.HP3000SmartClient.Model
         /// <summary>
         /// Role names from UserService, filled by UserUtility.InitializeUser.
         /// </summary>
+        [NotMapped]
         public List<Role> Roles { get; set; }
 
         public bool IsUserInRole(UserRoles role)
@@ -392,7 +395,10 @@ namespace Honeywell.TalriVan.HP3000SmartClient.Model
         public int? GroupId { get; set; }
         public int? GroupTypeId { get; set; }
         public string Name { get; set; }
+        [NotMapped]
         public bool HasProductGroupErrors { get; set; }
+        [NotMapped]
+        public BOEMProductGroup BoemProductGroup { get; set; }
     }
 
     public class ProductParameterDetail
@@ -417,7 +423,10 @@ namespace Honeywell.TalriVan.HP3000SmartClient.Model
         public int? GroupTypeId { get; set; }
         public int? HP2000GroupId { get; set; }
         public bool? IsAsset { get; set; }
+        [NotMapped]
         public int HP2000GroupIndex { get; set; }
+        [NotMapped]
+        public BGroup BGroup { get; set; }
     }
 
     public class ChildGroupDetail
@@ -438,8 +447,12 @@ namespace Honeywell.TalriVan.HP3000SmartClient.Model
         public int? ParameterTypeId { get; set; }
         public string ParameterName { get; set; }
         public string HelpText { get; set; }
+        [NotMapped]
         public bool IsDefaultValueAvailable { get; set; }
+        [NotMapped]
         public bool IsOffsetAvailable { get; set; }
+        [NotMapped]
+        public BOEMProductGroupParameter BoemProductGroupParameter { get; set; }
     }
 
     public class GroupsAndParameter
@@ -479,7 +492,10 @@ namespace Honeywell.TalriVan.HP3000SmartClient.Model
         public bool? HasOEMSpecificName { get; set; }
         public bool? IsMenuForParameter { get; set; }
         public string CreatedBy { get; set; }
+        [NotMapped]
         public int MenuAddress { get; set; }
+        [NotMapped]
+        public BMenu BMenu { get; set; }
     }
 
     public class MessageDetail
@@ -497,6 +513,8 @@ namespace Honeywell.TalriVan.HP3000SmartClient.Model
         public string SplashScreenFileName { get; set; }
         public string GenericCode { get; set; }
         public int? DefaultLanguageId { get; set; }
+        [NotMapped]
+        public BOEM BOEM { get; set; }
     }
 
     public class OEMProductDetail
@@ -510,6 +528,8 @@ namespace Honeywell.TalriVan.HP3000SmartClient.Model
         public string Frills { get; set; }
         public int? ProductOrder { get; set; }
         public string ProductDescription { get; set; }
+        [NotMapped]
+        public BOEMProduct BOEMProduct { get; set; }
     }
 
     public class OEMProductGroup
@@ -583,6 +603,8 @@ namespace Honeywell.TalriVan.HP3000SmartClient.Model
         public int TypeOptionId { get; set; }
         public string TypeOptionName { get; set; }
         public int? OptionOrder { get; set; }
+        [NotMapped]
+        public BTypeOption BTypeOption { get; set; }
     }
 
     public class TypeOptionDetail
