@@ -1146,6 +1146,9 @@ namespace Honeywell.TalriVan.HP3000SmartClient.Model
                                 "Message", "OEM", "OEMProduct", "OEMProductGroupParameter" };
             foreach (string table in tables)
                 Database.ExecuteSqlCommand("TRUNCATE TABLE [dbo].[" + table + "]");
+            // Rows this context still tracks are gone; later Find calls must not return them.
+            foreach (var entry in ChangeTracker.Entries().ToList())
+                entry.State = System.Data.Entity.EntityState.Detached;
             var menuTexts = Menus.Select(m => m.NameLocalizationDataId).Concat(Menus.Select(m => m.HelpTextLocalizationDataId))
                 .Concat(OEMMenuNames.Select(o => o.NameLocalizationDataId));
             LocalizationDatas.RemoveRange(LocalizationDatas.Where(l => !menuTexts.Contains(l.Id)));
