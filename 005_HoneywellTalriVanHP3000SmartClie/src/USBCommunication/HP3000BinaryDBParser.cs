@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.IO;
+using System.Runtime.InteropServices;
 using System.Text;
 
 namespace Honeywell.TalriVan.HP3000SmartClient.USBCommunication
@@ -35,10 +36,11 @@ namespace Honeywell.TalriVan.HP3000SmartClient.USBCommunication
         {
             _boemList = new List<BOEM>();
 
-            _binaryReader.BaseStream.Seek(_header.FirstOEMAddress, SeekOrigin.Begin);
-
             for (var i = 0; i < _header.OEMCount; i++)
             {
+                // OEM i is sought from FirstOEMAddress each time, because reading the previous
+                // OEM's products moved the reader.
+                _binaryReader.BaseStream.Seek(_header.FirstOEMAddress + i * Marshal.SizeOf(typeof(BOEM)), SeekOrigin.Begin);
                 var boem = new BOEM();
                 boem.Read(_binaryReader);
                 _boemList.Add(boem);

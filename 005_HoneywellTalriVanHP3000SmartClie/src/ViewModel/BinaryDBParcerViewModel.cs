@@ -256,7 +256,7 @@ namespace Honeywell.TalriVan.HP3000SmartClient.ViewModel
                     string name = ReadString(bOemProduct.OEMProductNameAddress);
                     // Shown as name-ProdId-Frills, for example "X-5-2".
                     oemProduct.Name = name + "-" + bOemProduct.ProdId + "-" + bOemProduct.Frills;
-                    oemProduct.ProductDescription = ReadString(bProduct.DescriptionAddress);
+                    oemProduct.ProductDescription = _GetLocalizedString(bProduct.DescriptionAddress);
 
 
                     oemProduct.ProductId = bOemProduct.ProductId;
@@ -524,6 +524,11 @@ namespace Honeywell.TalriVan.HP3000SmartClient.ViewModel
 
         private void On_ImportFileDialogCommand()
         {
+            // The tester reads its own fixed file, saves its menus and fills ProductList and
+            // ParameterList.
+            dbTester = new HP3000BinaryDBTester();
+            RaisePropertyChanged("ProductList");
+            RaisePropertyChanged("ParameterList");
         }
 
         /// <summary>

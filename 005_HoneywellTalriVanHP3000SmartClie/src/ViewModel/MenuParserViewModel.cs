@@ -184,7 +184,7 @@ namespace Honeywell.TalriVan.HP3000SmartClient.ViewModel
                 {
                     for (int index = 0; index < curMenu.BMenu.OEMNameCount; index++)
                     {
-                        _dbParcerViewModel.Reader.BaseStream.Seek(curMenu.BMenu.FistOEMBasedNameAddress + (i * 4), SeekOrigin.Begin);
+                        _dbParcerViewModel.Reader.BaseStream.Seek(curMenu.BMenu.FistOEMBasedNameAddress + (index * 6), SeekOrigin.Begin);
                         BOEMMenu oemMenu = new BOEMMenu();
                         oemMenu.Read(_dbParcerViewModel.Reader);
                         if (oemMenu.OEMId == 11)
