@@ -2,6 +2,7 @@ using System;
 using System.ComponentModel;
 using Honeywell.TalriVan.HP3000SmartClient.Common;
 using Honeywell.TalriVan.HP3000SmartClient.DownloadCenter;
+using Honeywell.TalriVan.HP3000SmartClient.USBCommunication;
 using System.IO;
 using System.Diagnostics;
 using System.Threading;

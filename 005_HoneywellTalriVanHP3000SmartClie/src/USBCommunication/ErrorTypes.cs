@@ -24,6 +24,8 @@ namespace Honeywell.TalriVan.HP3000SmartClient.USBCommunication
         DBFileNotAvailable = 13,
         NoError = 14,
         NoSpaceAvailable = 15,
-        ErrorInHP2000DBDownload = 16
+        ErrorInHP2000DBDownload = 16,
+        ErrorInQSPSCDownload = 17,
+        ErrorInUpgradeQSPSC = 18
     }
 }
