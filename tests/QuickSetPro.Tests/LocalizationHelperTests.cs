@@ -14,9 +14,9 @@ namespace QuickSetPro.Tests
             try
             {
                 Thread.CurrentThread.CurrentUICulture = new CultureInfo("de");
-                Assert.Equal("Ja", LocalizationHelper.GetLocalizedString("S_YES"));
+                Assert.Equal("Aktualisieren", LocalizationHelper.GetLocalizedString("S_Upgrade"));
                 Thread.CurrentThread.CurrentUICulture = new CultureInfo("en-GB");
-                Assert.Equal("Yes", LocalizationHelper.GetLocalizedString("S_YES"));
+                Assert.Equal("Upgrade", LocalizationHelper.GetLocalizedString("S_Upgrade"));
             }
             finally
             {
