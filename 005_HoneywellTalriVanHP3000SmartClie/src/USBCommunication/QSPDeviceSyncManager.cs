@@ -325,6 +325,39 @@ namespace Honeywell.TalriVan.HP3000SmartClient.USBCommunication
                 {
                     Directory.CreateDirectory(devicePath + @"\Config");
                 }
+                // The device's logs are copied into its NGLogs folder, where the analytics view
+                // lists them, and the device is recorded in Devices.xml.
+                foreach (FileInfo logFile in new DirectoryInfo(_usbDeviceDisk.Name + AppConstants.QSP_NGLOG_LOCATION).GetFiles())
+                {
+                    logFile.CopyTo(devicePath + @"\NGLogs\" + logFile.Name, true);
+                }
+                RecordDevice(header.ChipSerialNo);
+            }
+        }
+
+        /// <summary>
+        /// Adds the device to Devices.xml, named by its volume label, unless it is listed already.
+        /// </summary>
+        private void RecordDevice(string serialNumber)
+        {
+            string devicesFile = AppConstants.AppDataDownloadCenterLocation + @"\" + AppConstants.DEVICE_CONFIG_FILE_NAME;
+            var serializer = new XmlSerializer(typeof(Devices));
+            Devices devices = new Devices();
+            if (File.Exists(devicesFile))
+            {
+                XmlReaderSettings readerSettings = new XmlReaderSettings { DtdProcessing = DtdProcessing.Prohibit, XmlResolver = null };
+                using (XmlReader reader = XmlReader.Create(new StreamReader(devicesFile), readerSettings))
+                {
+                    devices = (Devices)serializer.Deserialize(reader);
+                }
+            }
+            if (!devices.DevceList.Any(d => d.SerialNumber == serialNumber))
+            {
+                devices.DevceList.Add(new Device { SerialNumber = serialNumber, Name = _usbDeviceDisk.Volume });
+                using (TextWriter writer = new StreamWriter(devicesFile))
+                {
+                    serializer.Serialize(writer, devices);
+                }
             }
         }
 
