@@ -13,15 +13,15 @@ namespace Honeywell.TalriVan.HP3000SmartClient.Utilities
             MessageDialogResult result = MessageDialogResult.Negative;
 
             MetroDialogSettings mySettings = new MetroDialogSettings { ColorScheme = MetroDialogColorScheme.Accented };
-            // The dialog runs on the UI dispatcher and Wait blocks until it is done. Calling this
-            // from the UI thread itself would deadlock.
-            Application.Current.Dispatcher.BeginInvoke(new System.Action(() =>
+            // The dialog runs on the UI dispatcher and Invoke blocks until it is done; on the UI
+            // thread itself Invoke runs it directly.
+            Application.Current.Dispatcher.Invoke(new System.Action(() =>
             {
                 result = window.ShowMyMessageBox(header,
                       message,
                       MessageDialogStyle.Affirmative,
                       mySettings);
-            })).Wait();
+            }));
 
             return result;
 
@@ -66,11 +66,11 @@ namespace Honeywell.TalriVan.HP3000SmartClient.Utilities
 
             MessageDialogResult result = MessageDialogResult.Negative;
 
-            Application.Current.Dispatcher.BeginInvoke(new System.Action(() =>
+            Application.Current.Dispatcher.Invoke(new System.Action(() =>
             {
                 result = window.ShowMyMessageBox(title, message,
                     MessageDialogStyle.AffirmativeAndNegative, mySettings);
-            })).Wait();
+            }));
 
             if (result == MessageDialogResult.Affirmative)
                 return true;

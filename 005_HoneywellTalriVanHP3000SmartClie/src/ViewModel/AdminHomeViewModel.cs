@@ -124,7 +124,7 @@ namespace Honeywell.TalriVan.HP3000SmartClient.ViewModel
         {
             get
             {
-                return _saveBinaryDatabaseCommand ?? (_saveBinaryDatabaseCommand = new RelayCommand(On_LaunchEmulatorCommand));
+                return _saveBinaryDatabaseCommand ?? (_saveBinaryDatabaseCommand = new RelayCommand(On_SaveBinaryDatabaseCommand));
             }
         }
 

@@ -143,8 +143,7 @@ namespace Honeywell.TalriVan.HP3000SmartClient.ViewModel
         }
 
         /// <summary>
-        /// Unlike the other editors, this one is not created lazily; it stays null until something
-        /// assigns it, so opening the messages tab before then adds null to the tab list.
+        /// Unlike the other editors, this one is not created lazily; the constructor assigns it.
         /// </summary>
         public MessageViewModel MessageViewModel
         {
@@ -255,6 +254,7 @@ namespace Honeywell.TalriVan.HP3000SmartClient.ViewModel
             Header = "_admin";
             ActionItems.Clear();
             this.AdminHomeViewModel = new AdminHomeViewModel(mainViewModel, this);
+            this.MessageViewModel = new MessageViewModel(mainViewModel);
             // The home tab is always the first entry and is selected initially.
             _adminTabViewModelList = new ObservableCollection<TabViewModelBase>();
             _adminTabViewModelList.Add(this.AdminHomeViewModel);

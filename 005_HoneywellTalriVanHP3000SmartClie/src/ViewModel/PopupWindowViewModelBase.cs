@@ -21,6 +21,9 @@ namespace Honeywell.TalriVan.HP3000SmartClient.ViewModel
 
         protected MetroWindow _owner;
 
+        // Other names under which subclasses reach the popup window; all hold _owner.
+        protected MetroWindow _window, window, gl;
+
         protected MainViewModelBase _mainViewModel;
 
         protected RelayCommand _escapeCommand;
@@ -123,6 +126,7 @@ namespace Honeywell.TalriVan.HP3000SmartClient.ViewModel
         public PopupWindowViewModelBase(MetroWindow window)
         {
             this._owner = window;
+            this._window = this.window = this.gl = window;
         }
 
         /// <summary>
@@ -132,6 +136,7 @@ namespace Honeywell.TalriVan.HP3000SmartClient.ViewModel
         {
             this._mainViewModel = mainViewModelbase;
             this._owner = window;
+            this._window = this.window = this.gl = window;
         }
 
         #endregion
@@ -150,6 +155,14 @@ namespace Honeywell.TalriVan.HP3000SmartClient.ViewModel
         /// OK button on click hadler
         /// </summary>
         public virtual void OK_Click()
+        {
+            this._owner.Close();
+        }
+
+        /// <summary>
+        /// Closes the popup window.
+        /// </summary>
+        public void Close()
         {
             this._owner.Close();
         }
