@@ -1,22 +1,25 @@
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.Globalization;
+using System.Runtime.CompilerServices;
+using System.Windows;
+using System.Windows.Media;
+using GalaSoft.MvvmLight;
+using MahApps.Metro.Controls;
+using Honeywell.TalriVan.HP3000SmartClient.Common;
+using Honeywell.TalriVan.HP3000SmartClient.Model;
+using Honeywell.TalriVan.HP3000SmartClient.Model.Interfaces;
+using Honeywell.TalriVan.HP3000SmartClient.Model.Services;
+using Honeywell.TalriVan.HP3000SmartClient.ViewModel.TreeView;
+using QuickSetProSC.Resources;
+
 namespace Honeywell.TalriVan.HP3000SmartClient.ViewModel
 {
-    using System.Collections.Generic;
-    using System.Diagnostics;
-    using System.Globalization;
-    using System.Windows;
-    using System.Windows.Media;
-    using GalaSoft.MvvmLight;
-    using Honeywell.TalriVan.HP3000SmartClient.Common;
-    using Honeywell.TalriVan.HP3000SmartClient.Model;
-    using Honeywell.TalriVan.HP3000SmartClient.Model.Interfaces;
-    using Honeywell.TalriVan.HP3000SmartClient.Model.Services;
-    using Honeywell.TalriVan.HP3000SmartClient.ViewModel.TreeView;
-    using MahApps.Metro.Controls;
-    using QuickSetProSC.Resources;
-
     /// <summary>
-    /// State shared by the main windows: the window, the status bar messages, the device and
-    /// update flags, the progress, the user and the interface language.
+    /// State shared by the Smart Client's main view models: the window, the status lines, the
+    /// device and update state, the progress, the user and the interface language. Values are
+    /// kept by property name, so this type holds no field of a WPF type and can be created where
+    /// WPF does not load.
     /// </summary>
     public class MainViewModelBase : ViewModelBase
     {
@@ -28,31 +31,25 @@ namespace Honeywell.TalriVan.HP3000SmartClient.ViewModel
         protected IEnumerable<QuickSetProSC.Resources.Language> _localizationLanguages = LanguageProvider.GetAllLaunages();
         protected QuickSetProSC.Resources.Language _selectedLanguage;
 
-        private readonly IStatusBarNotificationService _statusBarNotificationService = new StatusBarNotificationService();
-        private ImageSource _oemLogoSource;
-
-        private string _firstMessage, _secondMessage, _thirdMessage, _fourthMessage;
-        private bool _isCheckUpdateEnabled = true, _isDeviceConnected, _hasDeviceUpdateStarted, _isDataExchanging, _isDeviceRebooting;
-        private bool _shallAskForUpdateOfDevice = true, _shallAskForUpdateOfSC = true;
-        private bool _isCheckDeviceUpdateTileEnabled = true, _isManualTransferTileEnabled = true, _isProgressVisible;
-        private string _progressMessage, _progressValue, _firmwareVersion, _firmwareUpdateStatus, _deviceName;
-        private string _deviceUpdateVersionNumber, _smartClientUtilityUpdateVersion;
-        private Visibility _pcAppUpdateNowButtonVisibility = Visibility.Collapsed, _pcAppCHeckUpdateButtonVisibility = Visibility.Visible;
-        private Visibility _deviceUpdateNowButtonVisibility = Visibility.Collapsed, _deviceCHeckUpdateButtonVisibility = Visibility.Visible;
-        private Visibility _deviceUpdateButtonVisibility = Visibility.Collapsed;
+        private readonly Dictionary<string, object> _values = new Dictionary<string, object>
+        {
+            { "IsCheckUpdateEnabled", true },
+            { "IsCheckDeviceUpdateTileEnabled", true },
+            { "IsManualTransferTileEnabled", true },
+            { "ShallAskForUpdateOfDevice", true },
+            { "ShallAskForUpdateOfSC", true }
+        };
 
         public MainViewModelBase()
         {
-            // A notification sets the status bar message at its location, 1 to 4 from the left.
-            _statusBarNotificationService.NotificationReceived += _OnNotificationReceived;
+            // A notification sets the status line at its location, 1 to 4 from the left.
+            StatusBarNotificationService = new StatusBarNotificationService();
+            StatusBarNotificationService.NotificationReceived += _OnNotificationReceived;
         }
 
-        public MetroWindow Window { get; set; }
+        public MetroWindow Window { get { return Get<MetroWindow>(); } set { Put(value); } }
 
-        public IStatusBarNotificationService StatusBarNotificationService
-        {
-            get { return _statusBarNotificationService; }
-        }
+        public IStatusBarNotificationService StatusBarNotificationService { get { return Get<IStatusBarNotificationService>(); } set { Put(value); } }
 
         /// <summary>
         /// The signed-in user that UserUtility.InitializeUser stores in the application properties;
@@ -71,7 +68,7 @@ namespace Honeywell.TalriVan.HP3000SmartClient.ViewModel
         /// <summary>
         /// The building at the root of the project editor tree; set by the admin shell.
         /// </summary>
-        public BuildingViewModel BuildingViewModel { get; protected set; }
+        public BuildingViewModel BuildingViewModel { get { return Get<BuildingViewModel>(); } protected set { Put(value); } }
 
         public string AppName
         {
@@ -82,11 +79,14 @@ namespace Honeywell.TalriVan.HP3000SmartClient.ViewModel
         {
             get
             {
-                return _oemLogoSource ?? (_oemLogoSource = (ImageSource)new ImageSourceConverter().ConvertFrom(
-                    "pack://application:,,,/QuickSetProSC.Resources;component/" + AppConstants.CurrentOEMInfromation.LogoFileName));
+                return (ImageSource)new ImageSourceConverter().ConvertFrom(
+                    "pack://application:,,,/QuickSetProSC.Resources;component/" + AppConstants.CurrentOEMInfromation.LogoFileName);
             }
         }
 
+        /// <summary>
+        /// The languages the Languages menu offers.
+        /// </summary>
         public IEnumerable<QuickSetProSC.Resources.Language> LocalizationLanguages
         {
             get { return _localizationLanguages; }
@@ -102,54 +102,46 @@ namespace Honeywell.TalriVan.HP3000SmartClient.ViewModel
             get { return _selectedLanguage == null ? null : _selectedLanguage.LogoSource; }
         }
 
-        #region Status bar
+        public string FirstMessage { get { return Get<string>(); } set { Put(value); } }
+        public string SecondMessage { get { return Get<string>(); } set { Put(value); } }
+        public string ThirdMessage { get { return Get<string>(); } set { Put(value); } }
+        public string FourthMessage { get { return Get<string>(); } set { Put(value); } }
 
-        public string FirstMessage { get { return _firstMessage; } set { Set(ref _firstMessage, value); } }
-        public string SecondMessage { get { return _secondMessage; } set { Set(ref _secondMessage, value); } }
-        public string ThirdMessage { get { return _thirdMessage; } set { Set(ref _thirdMessage, value); } }
-        public string FourthMessage { get { return _fourthMessage; } set { Set(ref _fourthMessage, value); } }
+        public bool IsCheckUpdateEnabled { get { return Get<bool>(); } set { Put(value); } }
+        public bool IsCheckDeviceUpdateTileEnabled { get { return Get<bool>(); } set { Put(value); } }
+        public bool IsManualTransferTileEnabled { get { return Get<bool>(); } set { Put(value); } }
+        public bool IsDeviceConnected { get { return Get<bool>(); } set { Put(value); } }
+        public bool HasDeviceUpdateStarted { get { return Get<bool>(); } set { Put(value); } }
+        public bool IsDataExchanging { get { return Get<bool>(); } set { Put(value); } }
+        public bool IsDeviceRebooting { get { return Get<bool>(); } set { Put(value); } }
+        public bool IsProgressVisible { get { return Get<bool>(); } set { Put(value); } }
+        public bool ShallAskForUpdateOfDevice { get { return Get<bool>(); } set { Put(value); } }
+        public bool ShallAskForUpdateOfSC { get { return Get<bool>(); } set { Put(value); } }
 
-        #endregion
+        public string ProgressMessage { get { return Get<string>(); } set { Put(value); } }
+        public string ProgressValue { get { return Get<string>(); } set { Put(value); } }
+        public string FirmwareVersion { get { return Get<string>(); } set { Put(value); } }
+        public string FirmwareUpdateStatus { get { return Get<string>(); } set { Put(value); } }
+        public string DeviceName { get { return Get<string>(); } set { Put(value); } }
+        public string DeviceUpdateVersionNumber { get { return Get<string>(); } set { Put(value); } }
+        public string SmartClientUtilityUpdateVersion { get { return Get<string>(); } set { Put(value); } }
 
-        #region Device and update state
-
-        public bool IsCheckUpdateEnabled { get { return _isCheckUpdateEnabled; } set { Set(ref _isCheckUpdateEnabled, value); } }
-        public bool IsDeviceConnected { get { return _isDeviceConnected; } set { Set(ref _isDeviceConnected, value); } }
-        public bool HasDeviceUpdateStarted { get { return _hasDeviceUpdateStarted; } set { Set(ref _hasDeviceUpdateStarted, value); } }
-        public bool IsDataExchanging { get { return _isDataExchanging; } set { Set(ref _isDataExchanging, value); } }
-        public bool IsDeviceRebooting { get { return _isDeviceRebooting; } set { Set(ref _isDeviceRebooting, value); } }
-        public bool ShallAskForUpdateOfDevice { get { return _shallAskForUpdateOfDevice; } set { Set(ref _shallAskForUpdateOfDevice, value); } }
-        public bool ShallAskForUpdateOfSC { get { return _shallAskForUpdateOfSC; } set { Set(ref _shallAskForUpdateOfSC, value); } }
-        public bool IsCheckDeviceUpdateTileEnabled { get { return _isCheckDeviceUpdateTileEnabled; } set { Set(ref _isCheckDeviceUpdateTileEnabled, value); } }
-        public bool IsManualTransferTileEnabled { get { return _isManualTransferTileEnabled; } set { Set(ref _isManualTransferTileEnabled, value); } }
-        public bool IsProgressVisible { get { return _isProgressVisible; } set { Set(ref _isProgressVisible, value); } }
-
-        public string ProgressMessage { get { return _progressMessage; } set { Set(ref _progressMessage, value); } }
-        public string ProgressValue { get { return _progressValue; } set { Set(ref _progressValue, value); } }
-        public string FirmwareVersion { get { return _firmwareVersion; } set { Set(ref _firmwareVersion, value); } }
-        public string FirmwareUpdateStatus { get { return _firmwareUpdateStatus; } set { Set(ref _firmwareUpdateStatus, value); } }
-        public string DeviceName { get { return _deviceName; } set { Set(ref _deviceName, value); } }
-        public string DeviceUpdateVersionNumber { get { return _deviceUpdateVersionNumber; } set { Set(ref _deviceUpdateVersionNumber, value); } }
-        public string SmartClientUtilityUpdateVersion { get { return _smartClientUtilityUpdateVersion; } set { Set(ref _smartClientUtilityUpdateVersion, value); } }
-
-        public Visibility PCAppUpdateNowButtonVisibility { get { return _pcAppUpdateNowButtonVisibility; } set { Set(ref _pcAppUpdateNowButtonVisibility, value); } }
-        public Visibility PCAppCHeckUpdateButtonVisibility { get { return _pcAppCHeckUpdateButtonVisibility; } set { Set(ref _pcAppCHeckUpdateButtonVisibility, value); } }
-        public Visibility DeviceUpdateNowButtonVisibility { get { return _deviceUpdateNowButtonVisibility; } set { Set(ref _deviceUpdateNowButtonVisibility, value); } }
-        public Visibility DeviceCHeckUpdateButtonVisibility { get { return _deviceCHeckUpdateButtonVisibility; } set { Set(ref _deviceCHeckUpdateButtonVisibility, value); } }
-        public Visibility DeviceUpdateButtonVisibility { get { return _deviceUpdateButtonVisibility; } set { Set(ref _deviceUpdateButtonVisibility, value); } }
-
-        #endregion
+        // The "update now" buttons are hidden and the "check update" buttons shown until a check
+        // finds an update.
+        public Visibility PCAppUpdateNowButtonVisibility { get { return Get(Visibility.Collapsed); } set { Put(value); } }
+        public Visibility PCAppCHeckUpdateButtonVisibility { get { return Get(Visibility.Visible); } set { Put(value); } }
+        public Visibility DeviceUpdateNowButtonVisibility { get { return Get(Visibility.Collapsed); } set { Put(value); } }
+        public Visibility DeviceCHeckUpdateButtonVisibility { get { return Get(Visibility.Visible); } set { Put(value); } }
+        public Visibility DeviceUpdateButtonVisibility { get { return Get(Visibility.Collapsed); } set { Put(value); } }
 
         /// <summary>
         /// Applies the selected language to the strings the code looks up (message boxes, status
-        /// texts) and tells the view the language and its flag changed.
+        /// texts, also on worker threads) and tells the view the language and its flag changed.
         /// </summary>
         protected void LanguageChanged()
         {
             if (_selectedLanguage != null)
-            {
                 Localization.Culture = CultureInfo.GetCultureInfo(_selectedLanguage.Locale);
-            }
             RaisePropertyChanged("SelectedLanguage");
             RaisePropertyChanged("SelectedLanguageLogo");
         }
@@ -164,9 +156,22 @@ namespace Honeywell.TalriVan.HP3000SmartClient.ViewModel
                 case 4: FourthMessage = message; break;
             }
             if (isProgressIndicatorNeeded)
-            {
                 IsProgressVisible = true;
-            }
+        }
+
+        private T Get<T>(T defaultValue = default(T), [CallerMemberName] string name = null)
+        {
+            object value;
+            return _values.TryGetValue(name, out value) ? (T)value : defaultValue;
+        }
+
+        /// <summary>
+        /// Stores the value and raises PropertyChanged for it, also when set from a worker thread.
+        /// </summary>
+        private void Put<T>(T value, [CallerMemberName] string name = null)
+        {
+            _values[name] = value;
+            RaisePropertyChanged(name);
         }
     }
 }

@@ -3,11 +3,11 @@ using MahApps.Metro.Controls.Dialogs;
 
 namespace Honeywell.TalriVan.HP3000SmartClient.Utilities
 {
-    public static class MessageBoxExtensions
+    public static class MetroWindowExtensions
     {
         /// <summary>
-        /// Shows a modal message dialog over the window and returns the button the user chose;
-        /// it must be called on the window's dispatcher thread.
+        /// Shows the message over the window and returns the button chosen once it is closed. Runs
+        /// on the window's UI thread.
         /// </summary>
         public static MessageDialogResult ShowMyMessageBox(this MetroWindow window, string title, string message,
             MessageDialogStyle style, MetroDialogSettings settings)
