@@ -68,7 +68,7 @@ namespace Honeywell.TalriVan.HP3000SmartClient.ViewModel
         /// <summary>
         /// The building at the root of the project editor tree; set by the admin shell.
         /// </summary>
-        public BuildingViewModel BuildingViewModel { get { return Get<BuildingViewModel>(); } protected set { Put(value); } }
+        public TreeViewItemViewModel BuildingViewModel { get { return Get<TreeViewItemViewModel>(); } protected set { Put(value); } }
 
         public string AppName
         {
@@ -141,7 +141,7 @@ namespace Honeywell.TalriVan.HP3000SmartClient.ViewModel
         protected void LanguageChanged()
         {
             if (_selectedLanguage != null)
-                Localization.Culture = CultureInfo.GetCultureInfo(_selectedLanguage.Locale);
+                QuickSetProSC.Resources.Localization.Culture = CultureInfo.GetCultureInfo(_selectedLanguage.Locale);
             RaisePropertyChanged("SelectedLanguage");
             RaisePropertyChanged("SelectedLanguageLogo");
         }

@@ -1,4 +1,5 @@
 using System.Windows;
+using Honeywell.TalriVan.HP3000SmartClient.Common;
 using Honeywell.TalriVan.HP3000SmartClient.Model;
 using Honeywell.TalriVan.HP3000SmartClient.Model.Interfaces;
 using Honeywell.TalriVan.HP3000SmartClient.Model.Services;

@@ -1,5 +1,4 @@
 using GalaSoft.MvvmLight;
-using Honeywell.TalriVan.HP3000SmartClient.ViewModel.ProjectEditor;
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
