@@ -337,6 +337,8 @@ namespace Honeywell.TalriVan.HP3000SmartClient.ViewModel
         }
         private void GoToMMConfig()
         {
+            if (!_adminViewModel.AdminTabViewModelList.Contains(this.MainViewModel.MemoryMapConfigViewModel)) _adminViewModel.AdminTabViewModelList.Add(this.MainViewModel.MemoryMapConfigViewModel);
+            _adminViewModel.SelectedTabViewModel = this.MainViewModel.MemoryMapConfigViewModel;
         }
         private void GoToSetParameterDefault()
         {

@@ -3,6 +3,7 @@ namespace Honeywell.TalriVan.HP3000SmartClient.ViewModel
     using System;
     using System.Collections.Generic;
     using System.Collections.ObjectModel;
+    using GalaSoft.MvvmLight.Command;
     using Honeywell.TalriVan.HP3000SmartClient.Controls;
     using Honeywell.TalriVan.HP3000SmartClient.Model;
     using Honeywell.TalriVan.HP3000SmartClient.Utilities;
@@ -18,6 +19,10 @@ namespace Honeywell.TalriVan.HP3000SmartClient.ViewModel
         private AdminViewModel _adminViewModel;
         private ConfigViewModel _configViewModel;
         private ProjectEditorViewModel _projectEditorViewModel;
+        private MemoryMapConfigViewModel _memoryMapConfigViewModel;
+        private MemoryMapOffsetViewModel _memoryMapOffsetViewModel;
+        private BinaryDBParcerViewModel _binaryDBParcerViewModel;
+        private RelayCommand<TabViewModelBase> _goToTabCommand;
 
         public MainViewModel()
         {
@@ -51,6 +56,32 @@ namespace Honeywell.TalriVan.HP3000SmartClient.ViewModel
         public ProjectEditorViewModel ProjectEditorViewModel
         {
             get { return _projectEditorViewModel ?? (_projectEditorViewModel = new ProjectEditorViewModel(this)); }
+        }
+
+        /// <summary>
+        /// The memory map and binary database tools, each made once when first opened.
+        /// </summary>
+        public MemoryMapConfigViewModel MemoryMapConfigViewModel
+        {
+            get { return _memoryMapConfigViewModel ?? (_memoryMapConfigViewModel = new MemoryMapConfigViewModel(this)); }
+        }
+
+        public MemoryMapOffsetViewModel MemoryMapOffsetViewModel
+        {
+            get { return _memoryMapOffsetViewModel ?? (_memoryMapOffsetViewModel = new MemoryMapOffsetViewModel(this)); }
+        }
+
+        public BinaryDBParcerViewModel BinaryDBParcerViewModel
+        {
+            get { return _binaryDBParcerViewModel ?? (_binaryDBParcerViewModel = new BinaryDBParcerViewModel(this)); }
+        }
+
+        /// <summary>
+        /// Shows the tab given as parameter, e.g. BinaryDBParcerViewModel from a menu of the shell.
+        /// </summary>
+        public RelayCommand<TabViewModelBase> GoToTabCommand
+        {
+            get { return _goToTabCommand ?? (_goToTabCommand = new RelayCommand<TabViewModelBase>(tab => SelectedTabViewModel = tab)); }
         }
 
         public TabViewModelBase SelectedTabViewModel
