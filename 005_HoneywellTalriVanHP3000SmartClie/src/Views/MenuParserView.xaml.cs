@@ -11,6 +11,7 @@ namespace Honeywell.TalriVan.HP3000SmartClient.Views
     {
         public MenuParserView()
         {
+            InitializeComponent();
         }
     }
 }
