@@ -124,7 +124,7 @@ namespace Honeywell.TalriVan.HP3000SmartClient.ViewModel
         {
             get
             {
-                return _saveBinaryDatabaseCommand ?? (_saveBinaryDatabaseCommand = new RelayCommand(On_LaunchEmulatorCommand));
+                return _saveBinaryDatabaseCommand ?? (_saveBinaryDatabaseCommand = new RelayCommand(On_SaveBinaryDatabaseCommand));
             }
         }
 
@@ -337,6 +337,8 @@ namespace Honeywell.TalriVan.HP3000SmartClient.ViewModel
         }
         private void GoToMMConfig()
         {
+            if (!_adminViewModel.AdminTabViewModelList.Contains(this.MainViewModel.MemoryMapConfigViewModel)) _adminViewModel.AdminTabViewModelList.Add(this.MainViewModel.MemoryMapConfigViewModel);
+            _adminViewModel.SelectedTabViewModel = this.MainViewModel.MemoryMapConfigViewModel;
         }
         private void GoToSetParameterDefault()
         {
