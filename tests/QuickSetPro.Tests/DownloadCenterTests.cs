@@ -14,7 +14,10 @@ namespace QuickSetPro.Tests
     /// <summary>
     /// DownloadManager and UploadManager against the update service stand-in (stubs/UpdateService),
     /// started on a free loopback port that the test writes into the configured client endpoint.
+    /// Tests that touch the download centre's folder belong in this collection (they must not run
+    /// in parallel).
     /// </summary>
+    [Collection("DownloadCenter")]
     public class DownloadCenterTests : IDisposable
     {
         private readonly string _packages = Path.Combine(Path.GetTempPath(), "UpdateServicePackages_" + Guid.NewGuid().ToString("N"));
@@ -31,6 +34,8 @@ namespace QuickSetPro.Tests
             int port = ((IPEndPoint)listener.LocalEndpoint).Port;
             listener.Stop();
 
+            // Under Mono the configuration section is a live object, so the proxy's default
+            // constructor reads the address set here.
             ClientSection client = (ClientSection)ConfigurationManager.GetSection("system.serviceModel/client");
             client.Endpoints[0].Address = new Uri("http://127.0.0.1:" + port + "/UpdateProvider.svc");
 
@@ -39,7 +44,7 @@ namespace QuickSetPro.Tests
 
         public void Dispose()
         {
-            _service.Abort();
+            _service.Close();
             Directory.Delete(_packages, true);
             if (Directory.Exists(AppConstants.AppDataDownloadCenterLocation))
                 Directory.Delete(AppConstants.AppDataDownloadCenterLocation, true);
@@ -93,7 +98,7 @@ namespace QuickSetPro.Tests
             DownloadManager.SynchronizeWithServer();
             string index = File.ReadAllText(AppConstants.AppDataDownloadCenterLocation + "\\" + AppConstants.LOCAL_UPDATE_DB_NAME);
             _AddPackage(2, 2001, "2.6.0", "second");
-            _service.Abort();
+            _service.Close();
 
             Assert.False(DownloadManager.CheckForInternetConnection());
             DownloadManager.SynchronizeWithServer();
