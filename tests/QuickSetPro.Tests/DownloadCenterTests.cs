@@ -25,6 +25,15 @@ namespace QuickSetPro.Tests
         private readonly bool _createdAppData = !Directory.Exists(AppConstants.AppDataLocation);
         private readonly ServiceHost _service;
 
+        static DownloadCenterTests()
+        {
+            // Mono looks the configured contract up by scanning every loaded assembly once; the
+            // Smart Client's WPF types cannot load here, so that first scan fails and later ones
+            // skip that assembly. The scan is spent here rather than in a test.
+            try { new Honeywell.TalriVan.QuickSetProLauncher.Updater.UpdateProviderClient().Abort(); }
+            catch (Exception) { }
+        }
+
         public DownloadCenterTests()
         {
             Directory.CreateDirectory(AppConstants.AppDataLocation); // the log's folder
