@@ -3,7 +3,6 @@ namespace Honeywell.TalriVan.HP3000SmartClient.ViewModel
     using System;
     using System.Collections.Generic;
     using System.Collections.ObjectModel;
-    using GalaSoft.MvvmLight.Command;
     using Honeywell.TalriVan.HP3000SmartClient.Controls;
     using Honeywell.TalriVan.HP3000SmartClient.Model;
     using Honeywell.TalriVan.HP3000SmartClient.Utilities;
@@ -22,7 +21,6 @@ namespace Honeywell.TalriVan.HP3000SmartClient.ViewModel
         private MemoryMapConfigViewModel _memoryMapConfigViewModel;
         private MemoryMapOffsetViewModel _memoryMapOffsetViewModel;
         private BinaryDBParcerViewModel _binaryDBParcerViewModel;
-        private RelayCommand<TabViewModelBase> _goToTabCommand;
 
         public MainViewModel()
         {
@@ -76,14 +74,6 @@ namespace Honeywell.TalriVan.HP3000SmartClient.ViewModel
             get { return _binaryDBParcerViewModel ?? (_binaryDBParcerViewModel = new BinaryDBParcerViewModel(this)); }
         }
 
-        /// <summary>
-        /// Shows the tab given as parameter, e.g. BinaryDBParcerViewModel from a menu of the shell.
-        /// </summary>
-        public RelayCommand<TabViewModelBase> GoToTabCommand
-        {
-            get { return _goToTabCommand ?? (_goToTabCommand = new RelayCommand<TabViewModelBase>(tab => SelectedTabViewModel = tab)); }
-        }
-
         public TabViewModelBase SelectedTabViewModel
         {
             get { return _selectedTabViewModel; }
@@ -127,7 +117,9 @@ namespace Honeywell.TalriVan.HP3000SmartClient.ViewModel
             {
                 if (CurrentUser == null)
                     UserUtility.InitializeUser();
-                return Guid.Parse(CurrentUser.Id);
+                // The user's id is the Windows name; the services take a Guid made from it.
+                using (var md5 = System.Security.Cryptography.MD5.Create())
+                    return new Guid(md5.ComputeHash(System.Text.Encoding.UTF8.GetBytes(CurrentUser.Id)));
             }
         }
 
