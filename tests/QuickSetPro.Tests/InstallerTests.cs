@@ -1,7 +1,8 @@
 using System;
 using System.Configuration;
 using System.IO;
-using System.Xml.Linq;
+using Honeywell.TalriVan.HP3000SmartClient.Common;
+using Honeywell.TalriVan.HP3000SmartClient.Utilities;
 using Honeywell.TalriVan.HP3000SmartClient.InstallerCustomAction;
 using Xunit;
 
@@ -29,7 +30,8 @@ namespace QuickSetPro.Tests
             {
                 var manager = new CustomActionManager();
                 manager.OnInstall(folder, "2.5.1", "t8ku0nja", appName, "Beta", "http://127.0.0.1:8765/UpdateService");
-                manager.PatchInstall("2.5.1", appName + "Beta");
+                // PatchInstall is given the programs' data folder name, <AppName><BuildType>.
+                manager.PatchInstall("2.5.1", AppConstants.AppName + AppConstants.BuildType);
 
                 foreach (string exe in exes)
                 {
@@ -40,9 +42,7 @@ namespace QuickSetPro.Tests
                 Assert.Contains("http://127.0.0.1:8765/UpdateService", File.ReadAllText(Path.Combine(folder, exes[1] + ".config")));
                 Assert.Contains("http://old", File.ReadAllText(Path.Combine(folder, exes[2] + ".config")));
 
-                // The launcher and the Smart Client read the version from AppDataLocation\Settings.settings.
-                var settings = XDocument.Load(appData + "\\Settings.settings");
-                Assert.Equal("2.5.1", (string)settings.Root.Element("Setting").Attribute("Value"));
+                Assert.Equal("2.5.1", AppDataHelper.ReadAppData("Version"));
 
                 Directory.CreateDirectory(appData + "_DC");
                 File.WriteAllText(appData + "_DC\\LocalUpdates.xml", "<LocalUpdates/>");
@@ -52,8 +52,9 @@ namespace QuickSetPro.Tests
             }
             finally
             {
-                foreach (string dir in new[] { folder, appData, appData + "_DC", Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData) + "\\" + appName + "Beta" })
+                foreach (string dir in new[] { folder, appData, appData + "_DC", Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData) + "\\" + AppConstants.AppName + AppConstants.BuildType })
                     if (Directory.Exists(dir)) Directory.Delete(dir, true);
+                File.Delete(AppConstants.AppDataLocation + "\\" + AppConstants.SettingsFileName);
             }
         }
     }
