@@ -128,9 +128,8 @@ namespace Honeywell.TalriVan.HP3000SmartClient.ViewModel
                         {
                             Directory.CreateDirectory(disk.Name + "\\Data\\NGFirmware");
                         }
-                        // The source path is relative to the process working directory, under the
-                        // YC folder.
-                        var from = string.Format(@"YC\{0}", update.FilePath);
+                        // The source is the package in the download centre's YC folder.
+                        var from = string.Format(@"{0}\YC\{1}", AppConstants.AppDataDownloadCenterLocation, update.FilePath);
                         var to = disk.Name + "\\Data\\NGFirmware\\YCSensor.bin";
                         _CopyUsingStream(from, to);
                     }
