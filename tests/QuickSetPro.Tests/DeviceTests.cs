@@ -119,6 +119,18 @@ namespace QuickSetPro.Tests
         }
 
         [Fact]
+        public void HandheldPackageIsOfferedWhenItsVersionDiffersFromTheDevice()
+        {
+            AddLocalUpdate(AppConstants.HANDHELD_UPDATE_TYPE_ID, "2.5.18", "Handheld_2.5.18.zip");
+            var sync = (QSPDeviceSyncManager)FormatterServices.GetUninitializedObject(typeof(QSPDeviceSyncManager));
+            MethodInfo latest = typeof(QSPDeviceSyncManager).GetMethod("GetLatestLocalUpdate", BindingFlags.NonPublic | BindingFlags.Instance);
+
+            // The device shows Major.Minor.DBVersion; a new database part alone is an update.
+            Assert.Equal("Handheld_2.5.18.zip", ((Honeywell.TalriVan.HP3000SmartClient.DownloadCenter.LocalUpdate)latest.Invoke(sync, new object[] { "2.5.17" })).FilePath);
+            Assert.Null(latest.Invoke(sync, new object[] { "2.5.18" }));
+        }
+
+        [Fact]
         public void DownloadedSmartClientOfAnotherVersionIsOfferedAndTheInstalledOneIsNot()
         {
             AddLocalUpdate(AppConstants.PC_APP_UPDATE_TYPE_ID, "1.3.0", "Setup.exe");
