@@ -97,7 +97,8 @@ namespace Honeywell.TalriVan.HP3000SmartClient.Model
         }
 
         /// <summary>
-        /// Adds to a parameter type the option named optionName, placed at optionOrder or last.
+        /// Adds to a parameter type the option named optionName, placed at optionOrder or last. A
+        /// negative optionValue (the legacy import's -1) stores no value.
         /// </summary>
         private int _AddTypeOption(int? id, int? parameterTypeId, string optionName, string optionNameGerman, int? optionValue, string data, string createdBy, int? optionOrder)
         {
@@ -109,7 +110,7 @@ namespace Honeywell.TalriVan.HP3000SmartClient.Model
             }
             option.NameLocalizationDataId = _SetText(option.NameLocalizationDataId, optionName, optionNameGerman, createdBy);
             option.Data = data;
-            option.OptionValue = optionValue;
+            option.OptionValue = optionValue >= 0 ? optionValue : null;
             option.CreatedBy = createdBy;
             SaveChanges();
             if (!ParameterTypeOptions.Any(p => p.ParameterTypeId == parameterTypeId && p.TypeOptionId == option.Id))
@@ -610,6 +611,18 @@ namespace Honeywell.TalriVan.HP3000SmartClient.Model
             return SaveChanges();
         }
 
+        /// <summary>
+        /// Deletes the product with its OEM mappings, its groups mapping and its OEM settings.
+        /// </summary>
+        public int DeleteProduct(int? productId)
+        {
+            OEMProducts.RemoveRange(OEMProducts.Where(op => op.ProductId == productId));
+            ProductGroups.RemoveRange(ProductGroups.Where(pg => pg.ProductId == productId));
+            OEMProductGroupParameters.RemoveRange(OEMProductGroupParameters.Where(o => o.ProductId == productId));
+            Products.RemoveRange(Products.Where(p => p.Id == productId));
+            return SaveChanges();
+        }
+
         public int DeleteProductGroup(int? productId, int? groupId)
         {
             ProductGroups.RemoveRange(ProductGroups.Where(pg => pg.ProductId == productId && pg.GroupId == groupId));
@@ -827,6 +840,21 @@ namespace Honeywell.TalriVan.HP3000SmartClient.Model
                 GroupParameters.Add(row);
             }
             row.ParameterOrder = parameterOrder;
+            return SaveChanges();
+        }
+
+        /// <summary>
+        /// Deletes the group with its parameters, its place in other groups, products and memory
+        /// map configurations, and its OEM settings.
+        /// </summary>
+        public int DeleteGroup(int? groupId)
+        {
+            GroupParameters.RemoveRange(GroupParameters.Where(gp => gp.GroupId == groupId));
+            GroupChildren.RemoveRange(GroupChildren.Where(c => c.GroupId == groupId || c.ParentGroupId == groupId));
+            ProductGroups.RemoveRange(ProductGroups.Where(pg => pg.GroupId == groupId));
+            MemoryMapConfigurations.RemoveRange(MemoryMapConfigurations.Where(c => c.GroupId == groupId));
+            OEMProductGroupParameters.RemoveRange(OEMProductGroupParameters.Where(o => o.GroupId == groupId || o.ParentGroupId == groupId));
+            Groups.RemoveRange(Groups.Where(g => g.Id == groupId));
             return SaveChanges();
         }
 

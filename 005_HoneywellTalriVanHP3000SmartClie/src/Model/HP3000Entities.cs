@@ -89,6 +89,9 @@ namespace Honeywell.TalriVan.HP3000SmartClient.Model
             }
         }
 
+        /// <summary>
+        /// Id is the type option's id, the id a default value (DefaultValueId) holds.
+        /// </summary>
         public IQueryable<ParameterTypeOptionDetail> ParameterTypeOptionDetails
         {
             get
@@ -98,7 +101,7 @@ namespace Honeywell.TalriVan.HP3000SmartClient.Model
                        join o in TypeOptions on pto.TypeOptionId equals o.Id
                        select new ParameterTypeOptionDetail
                        {
-                           Id = pto.Id,
+                           Id = pto.TypeOptionId,
                            ParameterTypeId = pto.ParameterTypeId,
                            ParameterTypeName = pt.Name,
                            TypeOptionId = pto.TypeOptionId,

@@ -87,7 +87,8 @@ namespace Honeywell.TalriVan.HP3000SmartClient.Model.Services
 
         public bool Delete(GroupDetail groupDetail)
         {
-            throw new NotImplementedException();
+            _db.DeleteGroup(groupDetail.Id);
+            return true;
         }
 
         public bool Update(GroupDetail groupDetail)

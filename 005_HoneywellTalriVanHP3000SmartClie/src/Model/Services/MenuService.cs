@@ -1,6 +1,7 @@
 using Honeywell.TalriVan.HP3000SmartClient.Model.Interfaces;
 using System;
 using System.Collections.Generic;
+using System.Linq;
 
 namespace Honeywell.TalriVan.HP3000SmartClient.Model.Services
 {
@@ -38,7 +39,8 @@ namespace Honeywell.TalriVan.HP3000SmartClient.Model.Services
 
         public bool Update(MenuDetail menuDetail)
         {
-            throw new NotImplementedException();
+            _db.AddUpdateMenu(menuDetail);
+            return true;
         }
 
         public List<MenuDetail> GetParentMenus()
@@ -62,9 +64,12 @@ namespace Honeywell.TalriVan.HP3000SmartClient.Model.Services
             return true;
         }
 
+        /// <summary>
+        /// The highest menu tag in use, 0 when none.
+        /// </summary>
         public int GetMaxMenuTag()
         {
-            throw new NotImplementedException();
+            return _db.Menus.Max(m => m.MenuTagId) ?? 0;
         }
     }
 }

@@ -1,6 +1,6 @@
 using Honeywell.TalriVan.HP3000SmartClient.Model.Interfaces;
-using System;
 using System.Collections.Generic;
+using System.Xml.Linq;
 
 namespace Honeywell.TalriVan.HP3000SmartClient.Model.Services
 {
@@ -20,9 +20,14 @@ namespace Honeywell.TalriVan.HP3000SmartClient.Model.Services
             return true;
         }
 
+        /// <summary>
+        /// One row of the grid's save: the same OGPPLS element, sent alone.
+        /// </summary>
         public void UpdateOEMProductGroupParameter(int oemId, int productId, int groupId, int parameterId, int defaultValueId, int accessibilityLevelId, bool isVisible)
         {
-            throw new NotImplementedException();
+            UpdateOEMGroupProductParameterDefaultSettings(new XElement("OGPPLSDtls", new XElement("OGPPLS",
+                new XAttribute("OemId", oemId), new XAttribute("GrpId", groupId), new XAttribute("PrdId", productId), new XAttribute("ParaId", parameterId),
+                new XAttribute("DValId", defaultValueId), new XAttribute("ALId", accessibilityLevelId), new XAttribute("Visiblity", isVisible ? "1" : "0"))).ToString());
         }
     }
 }

@@ -99,7 +99,8 @@ namespace Honeywell.TalriVan.HP3000SmartClient.Model.Services
 
         public bool Delete(Product product)
         {
-            throw new NotImplementedException();
+            _db.DeleteProduct(product.Id);
+            return true;
         }
 
         public bool Update(Product product)
