@@ -55,9 +55,9 @@ namespace QuickSetPro.Tests
         }
 
         [Fact]
-        public void SyncedDeviceHasItsLogsCopiedAndIsRecordedOnce()
+        public void SyncedDevicesHaveTheirLogsCopiedAndAreRecordedOnceEach()
         {
-            string serial = DateTime.Now.Ticks.ToString();
+            string serial = DateTime.Now.Ticks.ToString(), second = serial + "2";
             File.WriteAllText(Path.Combine(_drive, "Data", "NGLogs", "sensor1.log"), "log");
             var sync = (QSPDeviceSyncManager)FormatterServices.GetUninitializedObject(typeof(QSPDeviceSyncManager));
             typeof(QSPDeviceSyncManager).GetField("_usbDeviceDisk", BindingFlags.NonPublic | BindingFlags.Instance)
@@ -67,16 +67,21 @@ namespace QuickSetPro.Tests
             {
                 fileSync.Invoke(sync, new object[] { new BPropertiesFileHeader { ChipSerialNo = serial } });
                 fileSync.Invoke(sync, new object[] { new BPropertiesFileHeader { ChipSerialNo = serial } });
+                fileSync.Invoke(sync, new object[] { new BPropertiesFileHeader { ChipSerialNo = second } });
 
                 Assert.Equal("log", File.ReadAllText(Path.Combine(_dc, "Devices", serial, "NGLogs", "sensor1.log")));
                 Assert.True(Directory.Exists(Path.Combine(_dc, "Devices", serial, "Config")));
-                var devices = XDocument.Load(_devicesXml).Descendants("Device").Where(d => (string)d.Element("SerialNumber") == serial).ToList();
-                Assert.Single(devices);
-                Assert.Equal("HP3000", (string)devices[0].Element("Name"));
+                foreach (string s in new[] { serial, second })
+                {
+                    var devices = XDocument.Load(_devicesXml).Descendants("Device").Where(d => (string)d.Element("SerialNumber") == s).ToList();
+                    Assert.Single(devices);
+                    Assert.Equal("HP3000", (string)devices[0].Element("Name"));
+                }
             }
             finally
             {
-                if (Directory.Exists(Path.Combine(_dc, "Devices", serial))) Directory.Delete(Path.Combine(_dc, "Devices", serial), true);
+                foreach (string s in new[] { serial, second })
+                    if (Directory.Exists(Path.Combine(_dc, "Devices", s))) Directory.Delete(Path.Combine(_dc, "Devices", s), true);
             }
         }
 

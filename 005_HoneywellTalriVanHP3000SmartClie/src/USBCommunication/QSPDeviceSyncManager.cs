@@ -345,7 +345,7 @@ namespace Honeywell.TalriVan.HP3000SmartClient.USBCommunication
             Devices devices = new Devices();
             if (File.Exists(devicesFile))
             {
-                XmlReaderSettings readerSettings = new XmlReaderSettings { DtdProcessing = DtdProcessing.Prohibit, XmlResolver = null };
+                XmlReaderSettings readerSettings = new XmlReaderSettings { DtdProcessing = DtdProcessing.Prohibit, XmlResolver = null, CloseInput = true };
                 using (XmlReader reader = XmlReader.Create(new StreamReader(devicesFile), readerSettings))
                 {
                     devices = (Devices)serializer.Deserialize(reader);
