@@ -1135,8 +1135,8 @@ namespace Honeywell.TalriVan.HP3000SmartClient.Views
             if (LogTreeView.SelectedItem is LogFileTreeViewItemViewModel)
             {
                 LogFileTreeViewItemViewModel log = LogTreeView.SelectedItem as LogFileTreeViewItemViewModel;
-                // The parent tree item's Name is used as the device folder name.
-                string logFolder = AppConstants.AppDataDownloadCenterLocation + "\\Devices\\" + log.Parent.Name + "\\NGLogs\\" + log.Name;
+                // The device folder is named by the parent device item's serial number.
+                string logFolder = AppConstants.AppDataDownloadCenterLocation + "\\Devices\\" + ((DeviceTreeViewItemViewModel)log.Parent).SerialNumber + "\\NGLogs\\" + log.Name;
                 PlotLog(logFolder);
             }
             
