@@ -112,7 +112,8 @@ namespace Honeywell.TalriVan.HP3000SmartClient.ViewModel
         public bool IsManualTransferTileEnabled { get { return Get<bool>(); } set { Put(value); } }
         public bool IsDeviceConnected { get { return Get<bool>(); } set { Put(value); } }
         public bool HasDeviceUpdateStarted { get { return Get<bool>(); } set { Put(value); } }
-        public bool IsDataExchanging { get { return Get<bool>(); } set { Put(value); } }
+        // Exchanging data with the handheld shows the progress panel; the transfer hides it when it ends.
+        public bool IsDataExchanging { get { return Get<bool>(); } set { Put(value); if (value) IsProgressVisible = true; } }
         public bool IsDeviceRebooting { get { return Get<bool>(); } set { Put(value); } }
         public bool IsProgressVisible { get { return Get<bool>(); } set { Put(value); } }
         public bool ShallAskForUpdateOfDevice { get { return Get<bool>(); } set { Put(value); } }
