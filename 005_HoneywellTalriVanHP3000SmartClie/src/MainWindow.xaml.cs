@@ -52,7 +52,7 @@ namespace Honeywell.TalriVan.HP3000SmartClient
 
         private void MetroWindow_Loaded(object sender, RoutedEventArgs e)
         {
-
+            mainViewModel.CloseSplash();
         }        
     }
 }

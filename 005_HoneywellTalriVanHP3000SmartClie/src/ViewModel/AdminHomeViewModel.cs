@@ -202,6 +202,7 @@ namespace Honeywell.TalriVan.HP3000SmartClient.ViewModel
         
         public void On_GenerateBinaryDatabaseCommand()
         {
+            new ParameterService().RefreshOEMProductGroupParameters();
             IDBVersionService dbVersionService = new DBVersionService();
             // The version row is created before the file is built, so its value can be written
             // into the binary database and passed to the upload.
@@ -263,6 +264,7 @@ namespace Honeywell.TalriVan.HP3000SmartClient.ViewModel
             // Writes into a CopyToSDcard folder next to the executable, so that folder must exist
             // and be writable.
             string fileUSB = assemblyDirectory + "\\CopyToSDcard\\HP3000DB.dat";
+            new ParameterService().RefreshOEMProductGroupParameters();
             HP3000BinaryDatabaseV2 prDB = new HP3000BinaryDatabaseV2();
             IDBVersionService dbVersionService = new DBVersionService();
             // The file is generated before the executable starts, so the program launched next

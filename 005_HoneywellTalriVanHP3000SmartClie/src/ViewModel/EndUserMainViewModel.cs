@@ -278,20 +278,7 @@ namespace Honeywell.TalriVan.HP3000SmartClient.ViewModel
 
 		private void On_ViewLoadedCommand()
 		{
-			try
-			{
-				// The splash process, if stored, gets WM_USER (0x0400) through its main window
-				// handle. Any failure here is ignored so that initialisation below still runs.
-				Process _progress = Application.Current.Properties["Spalsher"] as Process;
-
-				if (_progress != null)
-				{
-					USBCommunication.Native.SendMessage(_progress.MainWindowHandle, 0x0400 /*WM_USER*/, IntPtr.Zero, IntPtr.Zero);
-				}
-			}
-			catch (Exception)
-			{
-			}
+			CloseSplash();
 			ThreadPool.QueueUserWorkItem(new WaitCallback(Initialize));
 		}
 

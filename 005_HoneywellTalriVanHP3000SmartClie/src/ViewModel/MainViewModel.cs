@@ -5,6 +5,7 @@ namespace Honeywell.TalriVan.HP3000SmartClient.ViewModel
     using System.Collections.ObjectModel;
     using Honeywell.TalriVan.HP3000SmartClient.Controls;
     using Honeywell.TalriVan.HP3000SmartClient.Model;
+    using Honeywell.TalriVan.HP3000SmartClient.USBCommunication;
     using Honeywell.TalriVan.HP3000SmartClient.Utilities;
     using Honeywell.TalriVan.HP3000SmartClient.ViewModel.TreeView;
 
@@ -21,6 +22,7 @@ namespace Honeywell.TalriVan.HP3000SmartClient.ViewModel
         private MemoryMapConfigViewModel _memoryMapConfigViewModel;
         private MemoryMapOffsetViewModel _memoryMapOffsetViewModel;
         private BinaryDBParcerViewModel _binaryDBParcerViewModel;
+        private QSPDeviceSyncManager _qspDeviceSyncManager;
 
         public MainViewModel()
         {
@@ -32,6 +34,8 @@ namespace Honeywell.TalriVan.HP3000SmartClient.ViewModel
             StatusBarViewModel = new StatusBarViewModel(this);
             HomeViewModel = new HomeViewModel(this);
             SelectedTabViewModel = HomeViewModel;
+            // Detects the handheld as the end-user window does, so the firmware transfer finds it.
+            _qspDeviceSyncManager = new QSPDeviceSyncManager(this);
         }
 
         public HomeViewModel HomeViewModel { get; private set; }

@@ -147,6 +147,27 @@ namespace Honeywell.TalriVan.HP3000SmartClient.ViewModel
             RaisePropertyChanged("SelectedLanguageLogo");
         }
 
+        /// <summary>
+        /// Closes the splash screen App() started, once a main window has loaded.
+        /// </summary>
+        public void CloseSplash()
+        {
+            try
+            {
+                // The splash process, if stored, gets WM_USER (0x0400) through its main window
+                // handle. Any failure here is ignored so that the caller's initialisation still runs.
+                Process _progress = Application.Current.Properties["Spalsher"] as Process;
+
+                if (_progress != null)
+                {
+                    USBCommunication.Native.SendMessage(_progress.MainWindowHandle, 0x0400 /*WM_USER*/, System.IntPtr.Zero, System.IntPtr.Zero);
+                }
+            }
+            catch (System.Exception)
+            {
+            }
+        }
+
         private void _OnNotificationReceived(string message, int location, bool isProgressIndicatorNeeded)
         {
             switch (location)
