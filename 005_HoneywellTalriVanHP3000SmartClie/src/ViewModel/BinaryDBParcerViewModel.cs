@@ -524,11 +524,6 @@ namespace Honeywell.TalriVan.HP3000SmartClient.ViewModel
 
         private void On_ImportFileDialogCommand()
         {
-            // The tester reads its own fixed file, saves its menus and fills ProductList and
-            // ParameterList.
-            dbTester = new HP3000BinaryDBTester();
-            RaisePropertyChanged("ProductList");
-            RaisePropertyChanged("ParameterList");
         }
 
         /// <summary>

@@ -34,6 +34,9 @@ namespace Honeywell.TalriVan.HP3000SmartClient.ViewModel
             MenuDetail menu = menuViewModel.IsInEditMode ? menuViewModel.SelectedMenu : null;
             if (menu != null)
             {
+                // As EditSelected derives them, since the Details button does not copy them.
+                _name = menu.Name;
+                _isParameterMenu = menu.IsMenuForParameter != null;
                 _helpText = menu.HelpText;
                 _isEnabled = menu.IsEnabled ?? true;
                 _selectedParentMenu = ParentMenus.FirstOrDefault(m => m.Id == menu.ParentMenuId);

@@ -170,6 +170,7 @@ namespace Honeywell.TalriVan.HP3000SmartClient.ViewModel
                 BMenu childMenu = new BMenu();
                 _dbParcerViewModel.Reader.BaseStream.Seek(parentMenu.FirstChildMenuAddress + (i * 4), SeekOrigin.Begin);
                 uint menuAddress = _dbParcerViewModel.Reader.ReadUInt32();
+                curMenu.MenuAddress = Convert.ToInt32(menuAddress);
                 _dbParcerViewModel.Reader.BaseStream.Seek(menuAddress, SeekOrigin.Begin);
                 childMenu.Read(_dbParcerViewModel.Reader);
 

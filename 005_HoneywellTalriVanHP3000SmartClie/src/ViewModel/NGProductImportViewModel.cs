@@ -328,6 +328,8 @@ namespace Honeywell.TalriVan.HP3000SmartClient.ViewModel
             if (openFileDialog.ShowDialog().Value)
             {
                 NGFileName = openFileDialog.FileName;
+                // The single import steps read the sheets, so they are loaded when the file is chosen.
+                _ImportNextGenProducts();
             }
         }
 

@@ -31,6 +31,7 @@ namespace Honeywell.TalriVan.HP3000SmartClient.ViewModel
             Header = "_products";
             _productService = new ProductService();
             ProductList = _productService.GetAllProducts();
+            MemoryMapList = new MemoryMapService().GetAllMemoryMaps();
         }
 
         public List<ProductDetail> ProductList
@@ -42,6 +43,8 @@ namespace Honeywell.TalriVan.HP3000SmartClient.ViewModel
                 RaisePropertyChanged("ProductList");
             }
         }
+
+        public List<MemoryMap> MemoryMapList { get; private set; }
 
         public List<ProductCategory> ProductCategoryList
         {
@@ -144,6 +147,8 @@ namespace Honeywell.TalriVan.HP3000SmartClient.ViewModel
             MessageBoxHelper.ShowLocalizedMessageAsync(MainViewModel.Window, "S_Info", IsInEditMode ? "S_Save_Successfully" : "S_Add_Success");
             IsInEditMode = false;
             ProductList = _productService.GetAllProducts();
+            // A new product (Id -1) is no longer selected, so a second Save cannot insert it again.
+            SelectedProduct = ProductList.FirstOrDefault(p => p.Id == SelectedProduct.Id);
         }
 
         public override void Cancel()
