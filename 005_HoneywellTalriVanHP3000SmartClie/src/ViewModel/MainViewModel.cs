@@ -34,8 +34,10 @@ namespace Honeywell.TalriVan.HP3000SmartClient.ViewModel
             StatusBarViewModel = new StatusBarViewModel(this);
             HomeViewModel = new HomeViewModel(this);
             SelectedTabViewModel = HomeViewModel;
-            // Detects the handheld as the end-user window does, so the firmware transfer finds it.
+            // Detects the handheld as the end-user window does, one already attached and one plugged
+            // in later, so the firmware transfer finds it.
             _qspDeviceSyncManager = new QSPDeviceSyncManager(this);
+            _qspDeviceSyncManager.InitializeConnectedDevice(false);
         }
 
         public HomeViewModel HomeViewModel { get; private set; }
