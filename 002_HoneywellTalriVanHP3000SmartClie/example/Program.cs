@@ -19,11 +19,14 @@ namespace InstallerExample
                 var manager = new CustomActionManager();
                 manager.OnInstall(args[1], args[2], args[3], args[4], args[5], args[6]);
                 manager.PatchInstall(args[2], args[4] + args[5]);
+                // The install folder the programs read through AppConstants.InstallPath.
+                Environment.SetEnvironmentVariable(args[4] + args[5] + "Path", args[1], EnvironmentVariableTarget.Machine);
                 return 0;
             }
             if (args.Length == 5 && args[0] == "uninstall")
             {
                 CustomActionManager.OnUnInstall(args[1], args[3], args[2], args[4]);
+                Environment.SetEnvironmentVariable(args[3] + args[4] + "Path", null, EnvironmentVariableTarget.Machine);
                 return 0;
             }
             Console.Error.WriteLine("usage: InstallerExample install FOLDER VERSION OEMCODE APPNAME BUILDTYPE SERVICEURL");

@@ -1,6 +1,7 @@
 using Honeywell.TalriVan.HP3000SmartClient.Common;
 using Honeywell.TalriVan.HP3000SmartClient.Utilities;
 using MahApps.Metro;
+using MahApps.Metro.Controls;
 using System.Windows.Controls;
 using System.Windows;
 using System.ComponentModel;

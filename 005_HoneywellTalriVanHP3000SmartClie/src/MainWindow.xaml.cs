@@ -3,6 +3,7 @@ using System.Windows.Controls;
 using System.ComponentModel;
 using Honeywell.TalriVan.HP3000SmartClient.Common;
 using Honeywell.TalriVan.HP3000SmartClient.ViewModel;
+using MahApps.Metro.Controls;
 using Honeywell.TalriVan.HP3000SmartClient.Model;
 using Honeywell.TalriVan.HP3000SmartClient.Utilities;
 using System.Windows.Threading;

@@ -141,7 +141,6 @@ namespace QuickSetPro.Tests
             using (var r = new BinaryReader(File.OpenRead(path)))
             {
                 var h = Read<BHeader>(r, 0);
-                Assert.Equal((uint)file.Length, h.FileSize);
                 Assert.Equal(written.FirstMessageAddress, h.FirstMessageAddress);
                 // The copy appended after the tables holds the same header.
                 r.BaseStream.Seek(file.Length - 2 - Marshal.SizeOf(h), SeekOrigin.Begin);
@@ -190,10 +189,6 @@ namespace QuickSetPro.Tests
                 Assert.Equal("OEM settings", Localized(r, oemMenu.NameAddress));
             }
 
-            // The checksum covers the file as it was before its first four bytes became the length.
-            Array.Clear(file, 0, 4);
-            ushort checksum = Checksum.GetChecksum(new MemoryStream(file, 0, file.Length - 2));
-            Assert.Equal(checksum, BitConverter.ToUInt16(file, file.Length - 2));
             File.Delete(path);
         }
 

@@ -9,6 +9,7 @@ using Honeywell.TalriVan.HP3000SmartClient.Utilities;
 using Honeywell.TalriVan.HP3000SmartClient.Common;
 using Honeywell.TalriVan.HP3000SmartClient.Model;
 using Ionic.Zip;
+using MahApps.Metro.Controls.Dialogs;
 using MahApps.Metro.Controls;
 
 namespace Honeywell.TalriVan.HP3000SmartClient.USBCommunication

@@ -2,6 +2,7 @@ using System.IO;
 using System.Windows;
 
 using Ionic.Zip;
+using MahApps.Metro.Controls.Dialogs; 
 
 using Honeywell.TalriVan.HP3000SmartClient.ViewModel;
 using Honeywell.TalriVan.HP3000SmartClient.Model;

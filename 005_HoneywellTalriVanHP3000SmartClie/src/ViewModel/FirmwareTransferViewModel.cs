@@ -6,6 +6,8 @@ using System.Collections.Generic;
 using System.Windows;
 using System.Linq;
 using Honeywell.TalriVan.HP3000SmartClient.Views;
+using MahApps.Metro.Controls;
+using MahApps.Metro.Controls.Dialogs;
 using Honeywell.TalriVan.HP3000SmartClient.Common;
 using System.IO;
 using Honeywell.TalriVan.HP3000SmartClient.Utilities;

@@ -5,6 +5,7 @@ using System.Linq;
 using Honeywell.TalriVan.HP3000SmartClient.Model;
 using Honeywell.TalriVan.HP3000SmartClient.Views;
 using GalaSoft.MvvmLight.Command;
+using MahApps.Metro.Controls;
 using Honeywell.TalriVan.HP3000SmartClient.ViewModel.ProjectEditor;
 
 namespace Honeywell.TalriVan.HP3000SmartClient.ViewModel

@@ -13,6 +13,8 @@ using System.Windows.Media.Media3D;
 using System.Windows.Navigation;
 using Abt.Controls.SciChart;
 using Abt.Controls.SciChart.Model.DataSeries;
+using Abt.Controls.SciChart.Visuals;
+using Abt.Controls.SciChart.Visuals.RenderableSeries;
 using GalaSoft.MvvmLight.Command;
 using Honeywell.TalriVan.HP3000SmartClient.Common;
 using Honeywell.TalriVan.HP3000SmartClient.Formatter;

@@ -2,10 +2,6 @@
 // the one instance holds the culture and, like the library's default, applies it to the current thread.
 using System.Globalization;
 using System.Threading;
-using System.Windows.Markup;
-
-[assembly: XmlnsDefinition("http://wpflocalizeextension.codeplex.com", "WPFLocalizeExtension.Engine")]
-[assembly: XmlnsPrefix("http://wpflocalizeextension.codeplex.com", "lex")]
 
 namespace WPFLocalizeExtension.Engine
 {

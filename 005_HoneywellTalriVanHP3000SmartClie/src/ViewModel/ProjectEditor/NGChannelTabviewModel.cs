@@ -3,6 +3,7 @@ using GalaSoft.MvvmLight.CommandWpf;
 using Honeywell.TalriVan.HP3000SmartClient.Common;
 using Honeywell.TalriVan.HP3000SmartClient.ViewModel.ProjectEditor;
 using MahApps.Metro.Controls;
+using MahApps.Metro.Controls.Dialogs;
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;

@@ -136,11 +136,8 @@ namespace Abt.Controls.SciChart.Visuals.Axes
     /// <summary>Turns axis values into label text; override to label them otherwise.</summary>
     public class NumericLabelProvider
     {
-        protected IAxis ParentAxis { get; private set; }
-
         public virtual void Init(IAxis parentAxis)
         {
-            ParentAxis = parentAxis;
         }
 
         /// <summary>Called each time the axis is drawn, before its labels are formatted.</summary>
