@@ -351,12 +351,11 @@ namespace Honeywell.TalriVan.HP3000SmartClient.InstallerCustomAction
 
         public void StartQuickSetProLauncher(string installPath, string appName, string oemCode, string buildType)
         {
-            // Here oemCode is also added to both the folder name and the exe name, unlike in
-            // OnInstall, so the launcher started is "<appName>Launcher<buildType><oemCode>.exe".
-            string appDataLocation = Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData) + "\\" + appName + buildType + oemCode;
+            // The folder and the launcher are named as in OnInstall, "<appName>Launcher<buildType>.exe".
+            string appDataLocation = Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData) + "\\" + appName + buildType;
             try
             {
-                 Process.Start(installPath + "\\" + appName + "Launcher" + buildType + oemCode + ".exe");
+                 Process.Start(installPath + "\\" + appName + "Launcher" + buildType + ".exe");
             }
             catch (Exception e)
             {

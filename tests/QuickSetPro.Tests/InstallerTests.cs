@@ -1,6 +1,8 @@
 using System;
 using System.Configuration;
+using System.Diagnostics;
 using System.IO;
+using System.Threading;
 using Honeywell.TalriVan.HP3000SmartClient.Common;
 using Honeywell.TalriVan.HP3000SmartClient.Utilities;
 using Honeywell.TalriVan.HP3000SmartClient.InstallerCustomAction;
@@ -55,6 +57,30 @@ namespace QuickSetPro.Tests
                 foreach (string dir in new[] { folder, appData, appData + "_DC", Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData) + "\\" + AppConstants.AppName + AppConstants.BuildType })
                     if (Directory.Exists(dir)) Directory.Delete(dir, true);
                 File.Delete(AppConstants.AppDataLocation + "\\" + AppConstants.SettingsFileName);
+            }
+        }
+
+        // The installer's last step starts the launcher it installed, <AppName>Launcher<BuildType>.exe;
+        // here a shell script stands in for that exe.
+        [Fact]
+        public void StartQuickSetProLauncherStartsTheInstalledLauncher()
+        {
+            string folder = Path.Combine(Path.GetTempPath(), "QspLaunch" + Guid.NewGuid().ToString("N"));
+            string started = Path.Combine(folder, "started");
+            string launcher = Path.Combine(folder, "QspLauncherBeta.exe");
+            Directory.CreateDirectory(folder);
+            try
+            {
+                File.WriteAllText(launcher, "#!/bin/sh\ntouch '" + started + "'\n");
+                Process.Start("chmod", "+x " + launcher).WaitForExit();
+                new CustomActionManager().StartQuickSetProLauncher(folder, "Qsp", "t8ku0nja", "Beta");
+                for (int i = 0; i < 50 && !File.Exists(started); i++)
+                    Thread.Sleep(100);
+                Assert.True(File.Exists(started));
+            }
+            finally
+            {
+                Directory.Delete(folder, true);
             }
         }
     }

@@ -142,6 +142,8 @@ namespace PCUpdator
                 DeleteDirectory(AppConstants.UpdatordirectoryPath);
             }
             catch { }
+            if (e.Error != null)
+                _error = ErrorTypes.ErrorInUpgradeQSPSC;
             if (_error == ErrorTypes.NoError)
             {
                 _LaunchPCApp(true);
@@ -235,6 +237,8 @@ namespace PCUpdator
                     Process proc = Process.Start(process);
 
                     proc.WaitForExit();
+                    if (proc.ExitCode != 0)
+                        throw new Win32Exception(proc.ExitCode);
                     DownloadProgress = 100;
                     LogUtility.Logger.Log("Updator:Upgrade completed", LogFile.LogLevel.INFO);
                 }

@@ -100,7 +100,6 @@ namespace Honeywell.TalriVan.QuickSetProLauncher
             PCAppName = AppConstants.CurrentOEMInfromation.PCUserFriendlyName;
             QSPAppName = AppConstants.CurrentOEMInfromation.DeviceName;
 
-            Message = "asdasdasdsa";
             QSPUpdateMessageVisibility = Visibility.Collapsed;
             PCAppNoUpdateMessageVisibility = Visibility.Visible;
             PCAppUpdateMessageVisibility = Visibility.Collapsed;
@@ -475,6 +474,7 @@ namespace Honeywell.TalriVan.QuickSetProLauncher
         {
             bool isCorrectOne = false;
             string appId = ConfigurationManager.AppSettings["AppCode"];
+            if (File.Exists(drive + "\\Data\\Settings\\OEMSettings.bin"))
             using (TextReader tr = File.OpenText(drive + "\\Data\\Settings\\OEMSettings.bin"))
             {
                 string id = tr.ReadToEnd();
