@@ -462,6 +462,19 @@ namespace Honeywell.TalriVan.HP3000SmartClient.ViewModel
         }
 
         /// <summary>
+        /// A step that threw ends the chain: its error is shown and no later step runs.
+        /// </summary>
+        private bool _StepFailed(RunWorkerCompletedEventArgs e)
+        {
+            if (e.Error == null)
+                return false;
+            ProgressVisibility = System.Windows.Visibility.Collapsed;
+            _UpdateProgress(e.Error.Message);
+            MessageBoxHelper.ShowMessageAsync(gl, Common.LocalizationHelper.GetLocalizedString("H_Error"), e.Error.Message);
+            return true;
+        }
+
+        /// <summary>
         /// Clears the database, imports the messages and starts the background work in the below sequence
         /// 1. Import Legacy Products 
         /// 2. Import NextGen products: MemoryMaps, ParameterTypes, Parameters, Products, MapProductParameters
@@ -511,6 +524,8 @@ namespace Honeywell.TalriVan.HP3000SmartClient.ViewModel
 
         private void OnlylegacyWorker_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
         {
+            if (_StepFailed(e))
+                return;
             AbortableBackgroundWorker portingSPWorker = new AbortableBackgroundWorker();
             portingSPWorker.DoWork += new DoWorkEventHandler(portingSPWorker_DoWork);
             portingSPWorker.RunWorkerCompleted += new RunWorkerCompletedEventHandler(portingSPWorker_RunWorkerCompleted);
@@ -536,6 +551,8 @@ namespace Honeywell.TalriVan.HP3000SmartClient.ViewModel
 
         private void legacyWorker_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
         {
+            if (_StepFailed(e))
+                return;
             _UpdateProgress("Completed importing legacy products...");
             AbortableBackgroundWorker ngImportWorker = new AbortableBackgroundWorker();
             ngImportWorker.DoWork += new DoWorkEventHandler(ngImportWorker_DoWork);
@@ -545,6 +562,8 @@ namespace Honeywell.TalriVan.HP3000SmartClient.ViewModel
 
         private void ngImportWorker_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
         {
+            if (_StepFailed(e))
+                return;
             _UpdateProgress("Completed importing nextgen products...");
             AbortableBackgroundWorker portingSPWorker = new AbortableBackgroundWorker();
             portingSPWorker.DoWork += new DoWorkEventHandler(portingSPWorker_DoWork);
@@ -555,6 +574,8 @@ namespace Honeywell.TalriVan.HP3000SmartClient.ViewModel
 
         private void portingSPWorker_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
         {
+            if (_StepFailed(e))
+                return;
             ProgressVisibility = System.Windows.Visibility.Collapsed;
             // This runs after the worker finishes, so the progress panel is hidden before the
             // final message is appended.
@@ -978,9 +999,9 @@ namespace Honeywell.TalriVan.HP3000SmartClient.ViewModel
                     if (!string.IsNullOrEmpty(_mainDataSet.Tables[0].Rows[i][2].ToString()))
                         paramOrder = Convert.ToInt32(_mainDataSet.Tables[0].Rows[i][2].ToString());
 
-                    // The N/A variant is looked up only when at least one trimmed value is exactly
-                    // "N/A". This check is case-sensitive, unlike the comparison in _MapChannel.
-                    bool isNAChk = defaultValues.Contains("N/A");
+                    // The N/A variant is looked up only when at least one trimmed value is "N/A",
+                    // ignoring case as the comparison in _MapChannel does.
+                    bool isNAChk = defaultValues.Contains("N/A", StringComparer.CurrentCultureIgnoreCase);
 
                     // If there is N/A check
                     if (isNAChk)
@@ -1581,10 +1602,10 @@ namespace Honeywell.TalriVan.HP3000SmartClient.ViewModel
             // Row 0 of each product column holds the supported channels, for example "D0,S1,D1".
             // Entries are not trimmed, so spaces after commas stop a match.
             string[] channelSupported = _mainDataSet.Tables[0].Rows[0][columnNumber].ToString().Split(',');
-            // The switch list for group creation is read from row Override_Start_Row (51). The
-            // groups created here and the switch list used in mapping must agree for override
-            // parameters to be linked.
-            string[] switchSupported = _mainDataSet.Tables[0].Rows[Override_Start_Row][columnNumber].ToString().Split(',');//Switch  A,B,1
+            // The switch list for group creation is read from row 50, the row above the override
+            // block, as in MapProductParameters. The groups created here and the switch list used
+            // in mapping must agree for override parameters to be linked.
+            string[] switchSupported = _mainDataSet.Tables[0].Rows[50][columnNumber].ToString().Split(',');//Switch  A,B,1
             foreach (var gName in groupLabels)
             {
                 Group gGroup = new Group();
@@ -1605,8 +1626,8 @@ namespace Honeywell.TalriVan.HP3000SmartClient.ViewModel
                 }
 
                 // Channel groups (positions 0–2) are added only for channels listed in row 0.
-                // Every group from position 3 on is added for every product.
-                if ((index < 3 && flg) || (index > 2))
+                // Every other group from position 3 on is added for every product.
+                if ((index < 3 && flg) || (index > 2 && (index < 10 || index > 12)))
                 {
                     gs.Add(gGroup);
                 }
