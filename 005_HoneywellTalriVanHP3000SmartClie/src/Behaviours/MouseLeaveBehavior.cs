@@ -21,13 +21,16 @@ namespace Honeywell.TalriVan.HP3000SmartClient.Behaviours
         }
 
         /// <summary>
-        /// Any change of the value, clearing included, subscribes a handler.
+        /// Any change of the value, clearing included, leaves one handler subscribed.
         /// </summary>
         private static void MouseLeaveChanged(DependencyObject obj, DependencyPropertyChangedEventArgs e)
         {
             UIElement uiElement = obj as UIElement;
             if (uiElement != null)
+            {
+                uiElement.MouseLeave -= new MouseEventHandler(uiElement_MouseLeave);
                 uiElement.MouseLeave += new MouseEventHandler(uiElement_MouseLeave);
+            }
         }
 
         /// <summary>
