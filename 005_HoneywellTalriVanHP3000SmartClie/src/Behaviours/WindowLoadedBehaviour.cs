@@ -33,11 +33,12 @@ namespace Honeywell.TalriVan.HP3000SmartClient.Behaviours
             {
                 if (e.NewValue != null)
                 {
+                    window.ContentRendered -= window_ContentRendered;
                     window.ContentRendered += window_ContentRendered;
                 }
                 else
                 {
-                    window.ContentRendered += window_ContentRendered;
+                    window.ContentRendered -= window_ContentRendered;
 
                 }
             }
