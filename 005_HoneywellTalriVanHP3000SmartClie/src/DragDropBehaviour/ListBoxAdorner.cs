@@ -30,11 +30,12 @@ namespace Honeywell.TalriVan.HP3000SmartClient.DragDropBehaviour
         }
 
         /// <summary>
-        /// Hides only; the adorner stays in the layer.
+        /// Hides the adorner and takes it out of the layer.
         /// </summary>
         public void Remove()
         {
             Visibility = Visibility.Hidden;
+            adornerLayer.Remove(this);
         }
 
         protected override void OnRender(DrawingContext drawingContext)
