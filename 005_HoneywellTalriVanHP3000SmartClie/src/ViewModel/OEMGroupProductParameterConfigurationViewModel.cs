@@ -198,9 +198,8 @@ namespace Honeywell.TalriVan.HP3000SmartClient.ViewModel
                 _selectedProduct = value;
                 RaisePropertyChanged("SelectedProduct");
                 // Setting a product reloads its groups at once, and that selects the first group,
-                // which reloads the parameter grid. LoadGroupsProducts reads
-                // SelectedProduct.ProductId.Value, so a null product or a product without an id
-                // throws here.
+                // which reloads the parameter grid. A null product (a cleared selection) has no
+                // groups; a product without an id throws here.
                 LoadGroupsProducts();
             }
         }
@@ -311,13 +310,13 @@ namespace Honeywell.TalriVan.HP3000SmartClient.ViewModel
         /// </summary>
         private void LoadProductsForOEM(int OEMId)
         {
-            // Index 0 is read without a count check, so an empty product list for this OEM throws
-            // here.
+            // The first product, if any, is selected, which loads its groups and parameters. An
+            // OEM without products leaves the grid empty.
             OemProductList = _oemService.GetMappedProductForOEM(OEMId);
-            SelectedProduct = OemProductList[0];
-            // This runs after SelectedProduct has already triggered the group and parameter load,
-            // so the grid is left empty until a group is selected again.
-            ParameterLevelConfigList = null;
+            if (OemProductList.Count > 0)
+                SelectedProduct = OemProductList[0];
+            else
+                ParameterLevelConfigList = null;
         }
 
         /// <summary>
@@ -339,11 +338,13 @@ namespace Honeywell.TalriVan.HP3000SmartClient.ViewModel
         private void LoadGroupsProducts()
         {
             ProductService productService = new ProductService();
-            OemProductGroupList = productService.GetMappedGroupsAndParametersForProduct(SelectedProduct.ProductId.Value);
-            // When the product has no groups, the previous SelectedProductGroup and grid remain in
-            // place.
+            OemProductGroupList = SelectedProduct == null ? null : productService.GetMappedGroupsAndParametersForProduct(SelectedProduct.ProductId.Value);
+            // When the product has no groups, the group selection is cleared, which empties the
+            // grid.
             if (OemProductGroupList != null && OemProductGroupList.Count > 0)
                 SelectedProductGroup = OemProductGroupList[0];
+            else
+                SelectedProductGroup = null;
         }
 
         /// <summary>
