@@ -252,10 +252,9 @@ namespace Honeywell.TalriVan.HP3000SmartClient.ViewModel
                 // an asset.
                 IsAsset = Convert.ToBoolean(parameterViewModel.SelectedParameter.IsAsset);
 
-                // Local or shared is read back only when IsAsset is stored; otherwise the dialog
-                // keeps its default of local. A null IsShared opens as shared: null == false is
-                // false, so IsLocalChecked is false and IsSharedChecked is true.
-                if (parameterViewModel.SelectedParameter.IsAsset != null)
+                // Local or shared is read back only when IsShared is stored; otherwise the dialog
+                // keeps its default of local.
+                if (parameterViewModel.SelectedParameter.IsShared != null)
                 {
                     IsLocalChecked = parameterViewModel.SelectedParameter.IsShared == false;
                     IsSharedChecked = !IsLocalChecked;
@@ -271,8 +270,10 @@ namespace Honeywell.TalriVan.HP3000SmartClient.ViewModel
         #region Override Method(s)
         public override void Save_Click()
         {
-            // Expects a selected type and a selected default option, since their Ids are read
-            // below without a null check.
+            // Needs a selected type and a selected default option, since their Ids are read below;
+            // without them nothing is saved.
+            if (SelectedParameterType == null || SelectedParameterTypeOption == null)
+                return;
             ParameterDetail parameterDetail = new ParameterDetail();
             parameterDetail.Name = Name;
             parameterDetail.HelpText = _helpText;
