@@ -23,6 +23,7 @@ namespace Honeywell.TalriVan.HP3000SmartClient.ViewModel
         private ParameterTypeOptionDetail _selectedParameterOption;
         private int _parameterTypeId;
         private ObservableCollection<ParameterTypeOptionDetail> _filteredMappedOptionListTemp;
+        private ObservableCollection<TypeOptionDetail> _filteredNotMappedOptionListTemp;
         private RelayCommand _moveToSelectedOptionCommand;
 
         /// <summary>
@@ -96,8 +97,8 @@ namespace Honeywell.TalriVan.HP3000SmartClient.ViewModel
         }
 
         /// <summary>
-        /// Setting the text reloads and refilters the available list; setting the same value again
-        /// does nothing.
+        /// Setting the text refilters the available list at once; setting the same value again does
+        /// nothing.
         /// </summary>
         public string SearchNotMappedOptionText
         {
@@ -237,17 +238,19 @@ namespace Honeywell.TalriVan.HP3000SmartClient.ViewModel
             // the options of a type that does not exist.
             FilteredNotMappedOptionList = new ObservableCollection<TypeOptionDetail>(_parameterTypeOptionService.GetNotMppedOptionsForParameterType(ParameterTypeId).ToList());
             FilteredMappedOptionList = new ObservableCollection<ParameterTypeOptionDetail>(_parameterTypeOptionService.GetMppedOptionsForParameterType(ParameterTypeId).ToList());
-            // Both properties now refer to the same collection instance, so adding to or removing
-            // from one is seen through the other.
+            // Each list and its Temp now refer to the same collection instance, so adding to or
+            // removing from one is seen through the other until a search replaces the shown list.
+            // The Temp collections keep every option, shown or filtered out.
             FilteredMappedOptionListTemp = FilteredMappedOptionList;
+            _filteredNotMappedOptionListTemp = FilteredNotMappedOptionList;
         }
 
         public void FilterMappedOptions()
         {
-            // Filters the collection currently bound to the assigned list, not a fresh copy, so
-            // each search works on what the previous search left. The match is a culture-aware,
-            // case-insensitive substring test, and an empty search text matches every item.
-            List<ParameterTypeOptionDetail> filteredList = FilteredMappedOptionList.Where(p => p.TypeOptionName.IndexOf(_searchMappedOptionText, System.StringComparison.CurrentCultureIgnoreCase) != -1).ToList();
+            // Filters the full Temp list, so shortening or clearing the search brings options back.
+            // The match is a culture-aware, case-insensitive substring test, and an empty search
+            // text matches every item.
+            List<ParameterTypeOptionDetail> filteredList = FilteredMappedOptionListTemp.Where(p => p.TypeOptionName.IndexOf(_searchMappedOptionText, System.StringComparison.CurrentCultureIgnoreCase) != -1).ToList();
             FilteredMappedOptionList = new ObservableCollection<ParameterTypeOptionDetail>(filteredList);
             RaisePropertyChanged("FilteredMappedOptionList");
         }
@@ -260,11 +263,11 @@ namespace Honeywell.TalriVan.HP3000SmartClient.ViewModel
             parameterType.Name = Name;
             parameterType.CreatedBy = _mainViewModel.CurrentUser.Id;
 
-            // Joins the assigned option ids into one comma-separated string. For example, ids 3, 7
-            // and 12 give "3,7,12,".
-            for (int i = 0; i < FilteredMappedOptionList.Count(); i++)
+            // Joins all assigned option ids, including those hidden by a search, into one
+            // comma-separated string. For example, ids 3, 7 and 12 give "3,7,12,".
+            for (int i = 0; i < FilteredMappedOptionListTemp.Count(); i++)
             {
-                strOptionIds = strOptionIds + FilteredMappedOptionList[i].TypeOptionId.ToString() + ",";
+                strOptionIds = strOptionIds + FilteredMappedOptionListTemp[i].TypeOptionId.ToString() + ",";
             }
 
             // Drops the trailing comma, so "3,7,12," becomes "3,7,12". When no options are
@@ -298,9 +301,9 @@ namespace Honeywell.TalriVan.HP3000SmartClient.ViewModel
 
         public void FilterNotMappedOptions()
         {
-            // Reloads the available options from the service before filtering. The result follows
-            // the stored mappings for this Id, not the moves made in this dialog.
-            FilteredNotMappedOptionList = new ObservableCollection<TypeOptionDetail>(_parameterTypeOptionService.GetNotMppedOptionsForParameterType(ParameterTypeId).ToList());
+            // Starts from the full Temp list of available options, which follows the moves made in
+            // this dialog.
+            FilteredNotMappedOptionList = new ObservableCollection<TypeOptionDetail>(_filteredNotMappedOptionListTemp);
 
             // Uses the same case-insensitive substring match as the assigned list, here on the
             // option name.
@@ -323,8 +326,10 @@ namespace Honeywell.TalriVan.HP3000SmartClient.ViewModel
                 parameterTypeOptionDetails.TypeOptionId = SelectedOption.Id;
 
                 FilteredMappedOptionList.Add(parameterTypeOptionDetails);
-                FilteredMappedOptionListTemp = FilteredMappedOptionList;
+                if (FilteredMappedOptionListTemp != FilteredMappedOptionList)
+                    FilteredMappedOptionListTemp.Add(parameterTypeOptionDetails);
                 FilteredNotMappedOptionList.Remove(FilteredNotMappedOptionList.Where(p => p.Id == SelectedOption.Id).FirstOrDefault<TypeOptionDetail>());
+                _filteredNotMappedOptionListTemp.Remove(_filteredNotMappedOptionListTemp.Where(p => p.Id == parameterTypeOptionDetails.TypeOptionId).FirstOrDefault<TypeOptionDetail>());
             }
         }
 
@@ -348,6 +353,8 @@ namespace Honeywell.TalriVan.HP3000SmartClient.ViewModel
                 FilteredMappedOptionListTemp.Remove(FilteredMappedOptionList.Where(p => p.TypeOptionId == selectedOptionId).FirstOrDefault<ParameterTypeOptionDetail>());
                 FilteredMappedOptionList.Remove(FilteredMappedOptionList.Where(p => p.TypeOptionId == selectedOptionId).FirstOrDefault<ParameterTypeOptionDetail>());
                 FilteredNotMappedOptionList.Add(selectedOption);
+                if (_filteredNotMappedOptionListTemp != FilteredNotMappedOptionList)
+                    _filteredNotMappedOptionListTemp.Add(selectedOption);
             }
         }
     }
