@@ -224,10 +224,11 @@ namespace Honeywell.TalriVan.HP3000SmartClient.ViewModel
                 _parameterTypeService = new Model.Services.ParameterTypeService();
             if (SelectedParameterType != null)
             {
-                // Deletion goes straight to the service with no confirmation, and
-                // ParameterTypeList is not rebuilt here, so the deleted entry stays on screen
-                // until the list is reloaded.
+                // Deletion goes straight to the service with no confirmation; the list is then
+                // reloaded from the service and the deleted entry is no longer selected.
                 _parameterTypeService.Delete(SelectedParameterType.Id, MainViewModel.UserId);
+                ParameterTypeList = _parameterTypeService.GetAllParameterTypes();
+                SelectedParameterType = null;
             }
             else
             {
