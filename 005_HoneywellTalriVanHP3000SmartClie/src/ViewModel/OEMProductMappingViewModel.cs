@@ -49,8 +49,8 @@ namespace Honeywell.TalriVan.HP3000SmartClient.ViewModel
         /// </summary>
         public int Id
         {
-            // _data is never assigned in this class, so reading Id throws while _data is null.
-            get { return _data.Id; }
+            // _data is never assigned in this class, so Id is 0 while _data is null.
+            get { return _data == null ? 0 : _data.Id; }
         }
 
         /// <summary>
@@ -97,9 +97,10 @@ namespace Honeywell.TalriVan.HP3000SmartClient.ViewModel
                     return;
 
                 _selectedOEM = value;
-                // The filter reads _selectedOEM.Id, so setting null throws. SelectedProductList
-                // has no notifying setter, so the change is raised by hand here.
-                SelectedProductList = _mainViewModel.OEMProductList.Where(p => p.OEMId == _selectedOEM.Id).ToList();
+                // The filter reads _selectedOEM.Id, so a cleared selection (null) keeps the list.
+                // SelectedProductList has no notifying setter, so the change is raised by hand here.
+                if (_selectedOEM != null)
+                    SelectedProductList = _mainViewModel.OEMProductList.Where(p => p.OEMId == _selectedOEM.Id).ToList();
                 RaisePropertyChanged("SelectedProductList");
                 RaisePropertyChanged("SelectedOEM");
             }
@@ -114,8 +115,9 @@ namespace Honeywell.TalriVan.HP3000SmartClient.ViewModel
         {
             _mainViewModel = mainViewModel;
             // _mainViewModel must be set first because OEMList and the setter both read it. An
-            // empty OEM cache throws here.
-            SelectedOEM = OEMList[0];
+            // empty OEM cache selects nothing.
+            if (OEMList.Count > 0)
+                SelectedOEM = OEMList[0];
             _dataView = mappingView;
         }
 
