@@ -650,8 +650,8 @@ namespace Honeywell.TalriVan.HP3000SmartClient.ViewModel
             {
                 AddNewGridVisibility = Visibility.Visible;
                 Name = SelectedMenu.Name;
-                // True whenever IsMenuForParameter has any value, including false.
-                IsParameterMenu = (SelectedMenu.IsMenuForParameter) != null ? true : false;
+                // True only when IsMenuForParameter is stored as true.
+                IsParameterMenu = (SelectedMenu.IsMenuForParameter) == true ? true : false;
                 SelectedMenu.Id = SelectedMenu.Id;                
                 IsInEditMode = true;
                 // Fields are copied into this view model first because the dialog is built with a
