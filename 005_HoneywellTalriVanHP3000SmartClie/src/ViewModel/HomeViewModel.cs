@@ -219,10 +219,12 @@ namespace Honeywell.TalriVan.HP3000SmartClient.ViewModel
                     return;
                 }
                 // The field must be set before filtering, because the filter lambda reads
-                // _selectedOEM rather than value.
+                // _selectedOEM rather than value. Clearing the selection to null leaves the
+                // product list of the previously selected OEM in place.
                 _selectedOEM = value;
 
-                OEMProductList = MainViewModel.OEMProductList.Where(p => p.OEMId == _selectedOEM.Id).ToList();
+                if (_selectedOEM != null)
+                    OEMProductList = MainViewModel.OEMProductList.Where(p => p.OEMId == _selectedOEM.Id).ToList();
 
                 // Selects the new OEM's first product. If the OEM has no products, SelectedProduct
                 // keeps the product of the previous OEM.

@@ -191,14 +191,16 @@ namespace Honeywell.TalriVan.HP3000SmartClient.ViewModel
         }
 
         /// <summary>
-        /// Any replacement of the cache list swaps in the full, unfiltered cache collection, and
-        /// the current SearchOptionText is not applied to it.
+        /// Any replacement of the cache list swaps in the full cache collection, filtered again
+        /// when a SearchOptionText is entered.
         /// </summary>
         private void DatabaseCache_PropertyChanged(object sender, PropertyChangedEventArgs e)
         {
             if (e.PropertyName == "TypeOptionDetailsList")
             {
                 TypeOptionDetailsList = MainViewModel.DatabaseCache.TypeOptionDetailsList;
+                if (!string.IsNullOrEmpty(_searchOptionText))
+                    FilterOptionList();
             }
         }
         public override void ShowDetails()

@@ -20,12 +20,14 @@ namespace Honeywell.TalriVan.HP3000SmartClient.Model.Services
             // EF Database Context for HP3000 Model
             try
             {
-                // A construction failure is shown in a message box and not rethrown.
+                // A construction failure is shown in a message box and rethrown, so the service
+                // is not left without a context.
                 _db = new HP3000Entities();
             }
             catch (Exception e)
             {
                 MessageBox.Show(e.Message);
+                throw;
             }
         }
     }
