@@ -570,6 +570,7 @@ namespace Honeywell.TalriVan.HP3000SmartClient.Model
         public int? ParameterTypeId { get; set; }
         public int? DefaultValueId { get; set; }
         public int? AccessibilityLevelId { get; set; }
+        public bool IsVisible { get; set; }
     }
 
     public class ParameterDetail

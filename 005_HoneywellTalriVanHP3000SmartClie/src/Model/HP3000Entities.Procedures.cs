@@ -450,7 +450,7 @@ namespace Honeywell.TalriVan.HP3000SmartClient.Model
                     select new OEMProductGroupParameters_Dummy
                     {
                         OEMId = o.OEMId, ProductId = o.ProductId, GroupId = o.GroupId, ParameterId = o.ParameterId, ParameterTypeId = p.ParameterTypeId,
-                        DefaultValueId = o.DefaultValueId, AccessibilityLevelId = o.AccessibilityLevelId
+                        DefaultValueId = o.DefaultValueId, AccessibilityLevelId = o.AccessibilityLevelId, IsVisible = o.IsVisible
                     }).ToList();
         }
 

@@ -36,7 +36,7 @@ namespace Honeywell.TalriVan.HP3000SmartClient.ViewModel
             {
                 // As EditSelected derives them, since the Details button does not copy them.
                 _name = menu.Name;
-                _isParameterMenu = menu.IsMenuForParameter != null;
+                _isParameterMenu = menu.IsMenuForParameter == true;
                 _helpText = menu.HelpText;
                 _isEnabled = menu.IsEnabled ?? true;
                 _selectedParentMenu = ParentMenus.FirstOrDefault(m => m.Id == menu.ParentMenuId);

@@ -395,12 +395,12 @@ namespace Honeywell.TalriVan.HP3000SmartClient.ViewModel
                             config.SelectedAccessiblityLevel = config.AccessibilityLevelList[0];
                     }
 
-                    // Visibility always starts as "Yes" and does not read the stored value, so
-                    // each save sends Visiblity="1" unless the row was changed.
+                    // Visibility starts from the stored value, so a save keeps it unless the row
+                    // was changed.
                     lstVisibility.Add(ParameterLevelConfig.ParameterVisiblity.Yes.ToString());
                     lstVisibility.Add(ParameterLevelConfig.ParameterVisiblity.No.ToString());
                     config.VisibilityList = lstVisibility;
-                    config.SelectedVisiblity = lstVisibility[0];
+                    config.SelectedVisiblity = item.IsVisible ? lstVisibility[0] : lstVisibility[1];
                     parameterLevelConfigs.Add(config);
                 }
             }
