@@ -4,8 +4,12 @@ using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Runtime.InteropServices;
+using System.Runtime.Serialization;
 using System.Text;
+using System.Threading.Tasks;
 using Honeywell.TalriVan.HP3000SmartClient.USBCommunication;
+using Honeywell.TalriVan.HP3000SmartClient.Utilities;
+using Honeywell.TalriVan.HP3000SmartClient.ViewModel;
 using Xunit;
 
 namespace QuickSetPro.Tests
@@ -129,6 +133,85 @@ namespace QuickSetPro.Tests
             Assert.Equal(new ushort[] { 1, 2 }, oems.Select(o => o.Id));
             Assert.All(oems, o => Assert.Equal(1, o.OEMProductCount));
             Assert.Equal((ushort)17, ((BHeader)Field(parser, "_header")).DBVersionNumber);
+        }
+
+        [Fact]
+        public void ParserCreatesNoFileWhereNoneExistsAndOpensTheOneGiven()
+        {
+            string path = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N") + ".data");
+            Assert.Throws<FileNotFoundException>(() => new HP3000BinaryDBParser(path));
+            Assert.False(File.Exists(path));
+
+            WriteDatabase(path);
+            Assert.Equal(2, ((List<BOEM>)Field(new HP3000BinaryDBParser(path), "_boemList")).Count);
+        }
+
+        // A model outside the dummy product table is exported as the final "Unrecognised" entry,
+        // named from the database.
+        [Fact]
+        public void LogOfAModelNotInTheProductTableIsExported()
+        {
+            string db = Path.GetTempFileName();
+            WriteDatabase(db);
+            string log = Path.GetTempFileName();
+            using (var writer = new BinaryWriter(File.Create(log)))
+            {
+                writer.Write(new uint[] { 1, 7, 0x01000501, 0, 0 }.SelectMany(BitConverter.GetBytes).ToArray());
+                writer.Write(new byte[4]);
+                writer.Write((uint)900);
+                writer.Write(new byte[80 - 28]);
+                writer.Write(new byte[] { 0x02, 0, 0, 40, 0xFF, 0xFF, 0xFF, 0xFF });
+            }
+            var converter = (LogConverter)FormatterServices.GetUninitializedObject(typeof(LogConverter));
+            typeof(LogConverter).GetField("HP3000DBFileName", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(converter, db);
+
+            NGLogFile logFile = converter.CSV_ExportLastLog(log);
+            Assert.Equal("Sensor 1", logFile.LogForProduct.Name);
+            Assert.Empty(logFile.LogForProduct.SupportedLogs);
+            Assert.Single(logFile.Records);
+        }
+
+        [Fact]
+        public void OemInitializerReportsItHasInitialized()
+        {
+            string drive = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(drive + @"\Data\Settings");
+            var initializer = new OEMInitializer(drive);
+
+            initializer.InitializeOEM();
+            Assert.True(initializer.HasOEMInitialized);
+            Directory.Delete(drive, true);
+        }
+
+        // A string at the end of a truncated file, with no zero byte, ends at the end of the file.
+        [Fact]
+        public void UnterminatedStringAtTheEndOfTheFileIsReadToTheEnd()
+        {
+            string path = Path.GetTempFileName();
+            File.WriteAllBytes(path, Encoding.ASCII.GetBytes("xxOEM"));
+            using (var stream = new FileStream(path, FileMode.Open, FileAccess.Read))
+            {
+                var tester = FormatterServices.GetUninitializedObject(typeof(HP3000BinaryDBTester));
+                typeof(HP3000BinaryDBTester).GetField("_dbFileStream", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(tester, stream);
+                stream.Seek(2, SeekOrigin.Begin);
+                var read = Task.Run(() => typeof(HP3000BinaryDBTester).GetMethod("ReadString", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(tester, null));
+                Assert.True(read.Wait(5000));
+                Assert.Equal("OEM", read.Result);
+
+                var inspector = FormatterServices.GetUninitializedObject(typeof(BinaryDBParcerViewModel));
+                typeof(BinaryDBParcerViewModel).GetField("_binaryReader", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(inspector, new BinaryReader(stream));
+                read = Task.Run(() => typeof(BinaryDBParcerViewModel).GetMethod("ReadString", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(inspector, new object[] { 2u }));
+                Assert.True(read.Wait(5000));
+                Assert.Equal("OEM", read.Result);
+            }
+        }
+
+        [Fact]
+        public void InspectorListsOfTheTesterAreEmptyBeforeAnyImport()
+        {
+            var inspector = new BinaryDBParcerViewModel();
+            Assert.Null(inspector.ProductList);
+            Assert.Null(inspector.ParameterList);
         }
 
         [Fact]

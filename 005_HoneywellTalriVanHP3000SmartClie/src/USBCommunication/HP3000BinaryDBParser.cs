@@ -20,12 +20,10 @@ namespace Honeywell.TalriVan.HP3000SmartClient.USBCommunication
         private List<BOEM> _boemList;
         private List<BMenu> _bMenuList;
 
-        public HP3000BinaryDBParser()
+        public HP3000BinaryDBParser(string dbFilePath = @"C:\Users\user01\Desktop\test.data")
         {
-            var dbFilePath = @"C:\Users\user01\Desktop\test.data";
-            // OpenOrCreate makes an empty file if none exists, so the header read that follows
-            // finds no data.
-            _dbFileStream = new FileStream(dbFilePath, FileMode.OpenOrCreate);
+            // A missing file throws FileNotFoundException; none is created in its place.
+            _dbFileStream = new FileStream(dbFilePath, FileMode.Open);
             _binaryReader = new BinaryReader(_dbFileStream);
             // Must come before any seek, because all record addresses come from the header.
             _header.Read(_binaryReader);

@@ -99,7 +99,8 @@ namespace Honeywell.TalriVan.HP3000SmartClient.USBCommunication
                 sensorLogFile.LogHeader.Read(binaryReader);
                 var productName = GetProductName(sensorLogFile.LogHeader.ProductId);
                 var prodId = (UInt16)((sensorLogFile.LogHeader.ProductId >> 8) & 0xFF);
-                sensorLogFile.LogForProduct = dpUtil.DummyProds.Where(p => p.ProdId == prodId).FirstOrDefault();
+                // A model not in the table takes the final "Unrecognised" entry.
+                sensorLogFile.LogForProduct = dpUtil.DummyProds.Where(p => p.ProdId == prodId).FirstOrDefault() ?? dpUtil.DummyProds.Last();
                 sensorLogFile.LogForProduct.Name = productName;
 
                 sensorLogFile.Records = new List<StLogRecord>();

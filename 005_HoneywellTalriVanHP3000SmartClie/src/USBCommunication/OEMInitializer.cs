@@ -30,6 +30,7 @@ namespace Honeywell.TalriVan.HP3000SmartClient.USBCommunication
 
             TalrivanLogo talrivanLogo = new TalrivanLogo();
             File.WriteAllBytes(_devicePath + "\\\\Data\\Settings\\Splash.bmp", talrivanLogo.talrivan_bmp);
+            _hasOEMInitialized = true;
         }
 
         public bool HasOEMInitialized

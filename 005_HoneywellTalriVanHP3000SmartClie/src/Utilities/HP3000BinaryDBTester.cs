@@ -216,34 +216,37 @@ namespace Honeywell.TalriVan.HP3000SmartClient.Utilities
             var prev = DateTime.Now;
 
             _dbFileStream = new FileStream(_fileName, FileMode.Open);
-            
-            ReadHeader();
-
-            ReadOEMs();
-
-            ReadProducts();
-
-            ReadGroups();
-
-            ReadParameters();
-
-            ReadOEMProducts();
-
-            ReadProductGroups();
-
-            ReadGroupParameters();
-
-            ReadOptions();
-
-            ReadMenus(_firstMenuAddress, 0);
-
-            foreach (var menu in _menuList)
+            try
             {
-                _menuService.Add(menu);
+                ReadHeader();
+
+                ReadOEMs();
+
+                ReadProducts();
+
+                ReadGroups();
+
+                ReadParameters();
+
+                ReadOEMProducts();
+
+                ReadProductGroups();
+
+                ReadGroupParameters();
+
+                ReadOptions();
+
+                ReadMenus(_firstMenuAddress, 0);
+
+                foreach (var menu in _menuList)
+                {
+                    _menuService.Add(menu);
+                }
             }
-
-
-            _dbFileStream.Close();
+            finally
+            {
+                _dbFileStream.Close();
+            }
         }
 
         private void ReadOptions()
@@ -716,9 +719,8 @@ namespace Honeywell.TalriVan.HP3000SmartClient.Utilities
         }
  
         /// <summary>
-        /// Reads single bytes up to a zero byte. Multi-byte UTF-8 text survives because bytes are
-        /// collected before decoding. At end of file Read returns 0 and the buffer keeps its last
-        /// byte, so this loop never ends unless that byte is zero.
+        /// Reads single bytes up to a zero byte or the end of the file. Multi-byte UTF-8 text
+        /// survives because bytes are collected before decoding.
         /// </summary>
         private string ReadString()
         {
@@ -728,7 +730,10 @@ namespace Honeywell.TalriVan.HP3000SmartClient.Utilities
 
             while (true)
             {
-                _dbFileStream.Read(localBytes, 0, 1);
+                if (_dbFileStream.Read(localBytes, 0, 1) == 0)
+                {
+                    break;
+                }
 
                 if (Encoding.UTF8.GetString(localBytes) == "\0")
                 {

@@ -160,7 +160,8 @@ namespace Honeywell.TalriVan.HP3000SmartClient.ViewModel
         {
             get
             {
-                return dbTester.ProductList;
+                // Null until a tester has read a file.
+                return dbTester != null ? dbTester.ProductList : null;
             }
         }
 
@@ -178,7 +179,7 @@ namespace Honeywell.TalriVan.HP3000SmartClient.ViewModel
         {
             get
             {
-                return dbTester.ParameterList;
+                return dbTester != null ? dbTester.ParameterList : null;
             }
         }
 
@@ -374,7 +375,8 @@ namespace Honeywell.TalriVan.HP3000SmartClient.ViewModel
         }
 
         /// <summary>
-        /// The address points to a 4-byte address, and that one points to the zero-terminated text.
+        /// The address points to a 4-byte address, and that one points to the zero-terminated text;
+        /// the end of the file also ends it.
         /// Unlike ReadString, each byte becomes one char directly, with no UTF-8 decoding.
         /// </summary>
         string ReadHeader(uint address)
@@ -389,7 +391,10 @@ namespace Honeywell.TalriVan.HP3000SmartClient.ViewModel
             //read string
             while (true)
             {
-                _binaryReader.BaseStream.Read(singleByte, 0, 1);
+                if (_binaryReader.BaseStream.Read(singleByte, 0, 1) == 0)
+                {
+                    break;
+                }
                 char header = (char)singleByte[0];
                 // The zero byte ends the text and is not part of the result.
                 if (header.ToString() == "\0")
@@ -492,6 +497,8 @@ namespace Honeywell.TalriVan.HP3000SmartClient.ViewModel
                 // A new file replaces the reader. The header is read from the start of the new
                 // stream.
                 FileName = dlg.FileName;
+                if (_binaryReader != null)
+                    _binaryReader.Close();
                 _dbFileStream = new FileStream(FileName, FileMode.Open, FileAccess.Read);
                 _binaryReader = new BinaryReader(_dbFileStream);
                 _header.Read(_binaryReader);
@@ -527,8 +534,8 @@ namespace Honeywell.TalriVan.HP3000SmartClient.ViewModel
         }
 
         /// <summary>
-        /// Reads bytes from the address up to a zero byte. It leaves the reader just past that
-        /// byte. The bytes are decoded as UTF-8 in one pass, so multi-byte characters stay whole.
+        /// Reads bytes from the address up to a zero byte or the end of the file. It leaves the
+        /// reader just past that byte. The bytes are decoded as UTF-8 in one pass, so multi-byte characters stay whole.
         /// </summary>
         private string ReadString(uint address)
         {
@@ -538,7 +545,10 @@ namespace Honeywell.TalriVan.HP3000SmartClient.ViewModel
             //read string
             while (true)
             {
-                _binaryReader.BaseStream.Read(singleByte, 0, 1);
+                if (_binaryReader.BaseStream.Read(singleByte, 0, 1) == 0)
+                {
+                    break;
+                }
                 // A single zero byte decodes to "\0". That is how the end of the text is found.
                 string theString = Encoding.UTF8.GetString(singleByte);
                 if (theString == "\0")
