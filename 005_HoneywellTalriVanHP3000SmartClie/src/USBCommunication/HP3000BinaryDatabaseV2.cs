@@ -178,89 +178,95 @@ namespace Honeywell.TalriVan.HP3000SmartClient.USBCommunication
                 // path is replaced, not appended to.
                 _dbFileStream = new FileStream(fileName, FileMode.Create);
 
-                _binaryWriter = new BinaryWriter(_dbFileStream);
-                
-                // _position mirrors the writer's offset, counted by hand. Each section adds the
-                // marshalled size of what it wrote, so every recorded address is a byte offset
-                // from the start of the file.
-                _position = 0;
-                
-                // Writes a placeholder header so the sections start after it. Its counts and
-                // first-addresses are filled in as the sections are written and are only correct
-                // in the rewrite at offset 0 below.
-                _header.Write(_binaryWriter);
+                try
+                {
+                    _binaryWriter = new BinaryWriter(_dbFileStream);
 
-                // Marshal.SizeOf must match the bytes BHeader.Write emits, or every later address
-                // is shifted by the difference.
-                _position += Convert.ToUInt32(Marshal.SizeOf(_header));
+                    // _position mirrors the writer's offset, counted by hand. Each section adds the
+                    // marshalled size of what it wrote, so every recorded address is a byte offset
+                    // from the start of the file.
+                    _position = 0;
 
+                    // Writes a placeholder header so the sections start after it. Its counts and
+                    // first-addresses are filled in as the sections are written and are only correct
+                    // in the rewrite at offset 0 below.
+                    _header.Write(_binaryWriter);
 
-
-                // The order of these calls matters. Each section looks up offsets stored by
-                // earlier ones: texts need nothing, type options need texts, mappings need type
-                // options, parameter types need mappings, parameters need texts and parameter
-                // types, products need texts, product groups need groups and parameters, OEMs need
-                // the OEM product offsets, and menus need texts and OEM menus.
-                _WriteLanguages();
-                _WriteGroups();
-                _WriteLocalizationData();
-                _WriteTypeOptions();
-                _WriteParameterTypeAndTypeOptionsMapping();
-                _WriteParameterTypes();
-                _WriteParameters();
-                _WriteProducts();
-
-                // Group parameter records are written before the group records that point at them,
-                // so each group's FirstParameterAddress is already known when the groups are
-                // emitted.
-                _WriteOEMProductGroupParameters();
-                _WriteOEMProductGroups();
-                _WriteOEMProductMapping();
-
-                // _WriteOEMs reads _OEMProductOffsetDictionary and the _oemList and
-                // _oemProductList loaded by _WriteOEMProductMapping, so it must come after it.
-                _WriteOEMs();
-
-                // OEM menus come before menus because _WriteMenus reads _OEMMenuOffsetDictionary
-                // and _OEMMenuCounts.
-                _WriteOEMMenus();
-                _WriteMenus();
-
-                _WriteMessages();
+                    // Marshal.SizeOf must match the bytes BHeader.Write emits, or every later address
+                    // is shifted by the difference.
+                    _position += Convert.ToUInt32(Marshal.SizeOf(_header));
 
 
 
-                // Convert.ToUInt16 throws on a non-numeric or out-of-range version, and null gives
-                // 0. A throw here leaves the file unfinished and the streams open.
-                _header.DBVersionNumber = Convert.ToUInt16(version);
+                    // The order of these calls matters. Each section looks up offsets stored by
+                    // earlier ones: texts need nothing, type options need texts, mappings need type
+                    // options, parameter types need mappings, parameters need texts and parameter
+                    // types, products need texts, product groups need groups and parameters, OEMs need
+                    // the OEM product offsets, and menus need texts and OEM menus.
+                    _WriteLanguages();
+                    _WriteGroups();
+                    _WriteLocalizationData();
+                    _WriteTypeOptions();
+                    _WriteParameterTypeAndTypeOptionsMapping();
+                    _WriteParameterTypes();
+                    _WriteParameters();
+                    _WriteProducts();
 
-                // This appends a copy of the header, with its final values, at the current end of
-                // the stream.
-                _header.Write(_binaryWriter);
+                    // Group parameter records are written before the group records that point at them,
+                    // so each group's FirstParameterAddress is already known when the groups are
+                    // emitted.
+                    _WriteOEMProductGroupParameters();
+                    _WriteOEMProductGroups();
+                    _WriteOEMProductMapping();
+
+                    // _WriteOEMs reads _OEMProductOffsetDictionary and the _oemList and
+                    // _oemProductList loaded by _WriteOEMProductMapping, so it must come after it.
+                    _WriteOEMs();
+
+                    // OEM menus come before menus because _WriteMenus reads _OEMMenuOffsetDictionary
+                    // and _OEMMenuCounts.
+                    _WriteOEMMenus();
+                    _WriteMenus();
+
+                    _WriteMessages();
 
 
-                // The placeholder at offset 0 is overwritten with the finished header now that all
-                // counts and addresses are known.
-                _binaryWriter.Seek(0, SeekOrigin.Begin);
 
-                _header.Write(_binaryWriter);
+                    // Convert.ToUInt16 throws on a non-numeric or out-of-range version, and null gives
+                    // 0. A throw here leaves the file unfinished.
+                    _header.DBVersionNumber = Convert.ToUInt16(version);
 
-                // The checksum is written at the writer's position once GetChecksum returns, after
-                // it has read the stream.
-                _binaryWriter.Write(Checksum.GetChecksum(_binaryWriter.BaseStream));
-
-                
-                // The first four bytes of the file are overwritten with the total file length as a
-                // uint. This comes last so the length includes everything written before it, and
-                // it replaces whatever the header held in those bytes.
-                _binaryWriter.Seek(0, SeekOrigin.Begin);
-                _binaryWriter.Write(Convert.ToUInt32(_binaryWriter.BaseStream.Length));
+                    // This appends a copy of the header, with its final values, at the current end of
+                    // the stream.
+                    _header.Write(_binaryWriter);
 
 
-                // Closing the writer also closes the underlying stream; the second Close is then a
-                // no-op.
-                _binaryWriter.Close();
-                _dbFileStream.Close();
+                    // The placeholder at offset 0 is overwritten with the finished header now that all
+                    // counts and addresses are known.
+                    _binaryWriter.Seek(0, SeekOrigin.Begin);
+
+                    _header.Write(_binaryWriter);
+
+                    // The checksum is written at the writer's position once GetChecksum returns, after
+                    // it has read the stream.
+                    _binaryWriter.Write(Checksum.GetChecksum(_binaryWriter.BaseStream));
+
+
+                    // The first four bytes of the file are overwritten with the total file length as a
+                    // uint. This comes last so the length includes everything written before it, and
+                    // it replaces whatever the header held in those bytes.
+                    _binaryWriter.Seek(0, SeekOrigin.Begin);
+                    _binaryWriter.Write(Convert.ToUInt32(_binaryWriter.BaseStream.Length));
+
+
+                    // Closing the writer also closes the underlying stream; the second Close is then a
+                    // no-op.
+                    _binaryWriter.Close();
+                }
+                finally
+                {
+                    _dbFileStream.Close();
+                }
 
 
             }
@@ -540,15 +546,17 @@ namespace Honeywell.TalriVan.HP3000SmartClient.USBCommunication
 
             int _count = _typeOptionList.Count;
 
-            // These two are declared outside the loop, so an option whose Data has no '|' keeps
-            // the values of the previous option that had one. Both stay 0 only until the first
-            // such option.
             int _dataA = 0;
             int _dataB = 0;
 
             for (int i = 0; i < _count; i++)
             {
                 BTypeOption bTypeOption = new BTypeOption();
+
+                // An option whose Data has no '|' gets DataA and DataB 0, not the previous
+                // option's values.
+                _dataA = 0;
+                _dataB = 0;
 
                 bTypeOption.NameAddress = _LocalizationDataOffsetDictionary[_typeOptionList[i].NameLocalizationDataId];
                 bTypeOption.Value = Convert.ToUInt16(_typeOptionList[i].OptionValue);
