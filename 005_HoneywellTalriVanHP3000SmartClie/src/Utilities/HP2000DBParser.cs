@@ -153,7 +153,7 @@ namespace Honeywell.TalriVan.HP3000SmartClient.Utilities
 
         private string[,] HelpText = new string[MaxMenus, MaxLanguages];
 
-        private string[,] OemImageData = new string[MaxOEMs, 1024];
+        private string[,] OemImageData = new string[MaxOEMs + 5, 1024];
         public string[] MenuTypeName = new string[MaxMenuTypes];
         private string[] MiscStr = new string[MaxOEMs];
 
