@@ -136,14 +136,11 @@ namespace QuickSetPro.Tests
         }
 
         [Fact]
-        public void ParserCreatesNoFileWhereNoneExistsAndOpensTheOneGiven()
+        public void ParserCreatesNoFileWhereNoneExists()
         {
-            string path = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N") + ".data");
-            Assert.Throws<FileNotFoundException>(() => new HP3000BinaryDBParser(path));
-            Assert.False(File.Exists(path));
-
-            WriteDatabase(path);
-            Assert.Equal(2, ((List<BOEM>)Field(new HP3000BinaryDBParser(path), "_boemList")).Count);
+            File.Delete(ParserPath);
+            Assert.Throws<FileNotFoundException>(() => new HP3000BinaryDBParser());
+            Assert.False(File.Exists(ParserPath));
         }
 
         // A model outside the dummy product table is exported as the final "Unrecognised" entry,

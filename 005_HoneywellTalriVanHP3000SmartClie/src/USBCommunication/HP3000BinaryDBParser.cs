@@ -20,8 +20,9 @@ namespace Honeywell.TalriVan.HP3000SmartClient.USBCommunication
         private List<BOEM> _boemList;
         private List<BMenu> _bMenuList;
 
-        public HP3000BinaryDBParser(string dbFilePath = @"C:\Users\user01\Desktop\test.data")
+        public HP3000BinaryDBParser()
         {
+            var dbFilePath = @"C:\Users\user01\Desktop\test.data";
             // A missing file throws FileNotFoundException; none is created in its place.
             _dbFileStream = new FileStream(dbFilePath, FileMode.Open);
             _binaryReader = new BinaryReader(_dbFileStream);
