@@ -304,6 +304,8 @@ namespace Honeywell.TalriVan.HP3000SmartClient.ViewModel
         /// </summary>
         private void MoveToSelectedParameter()
         {
+            if (SelectedParameter == null)
+                return;
             // Builds a new item rather than moving the selected instance, copying only id, name
             // and kind; any kind other than 1 becomes 0.
             GroupsAndParameter groupAndParameter = new GroupsAndParameter();
@@ -315,10 +317,14 @@ namespace Honeywell.TalriVan.HP3000SmartClient.ViewModel
                 groupAndParameter.IsParameter = 0;
 
             FilteredMappedGroupAndParameterList.Add(groupAndParameter);
+            // While a search shows a filtered copy, the full member list gets the item as well.
+            if (FilteredMappedGroupAndParameterList != _selectedGroupParameterList)
+                _selectedGroupParameterList.Add(groupAndParameter);
 
-            // Removes by id, not by reference, since the instance shown may differ from the one
-            // selected. If none match, Remove gets null and the list is unchanged.
-            FilteredNotMappedGroupAndParameterList.Remove(FilteredNotMappedGroupAndParameterList.Where(p => p.Id == SelectedParameter.Id).FirstOrDefault());
+            // Removes by id and kind, not by reference, since the instance shown may differ from
+            // the one selected; a group and a setting may share an id. If none match, Remove gets
+            // null and the list is unchanged.
+            FilteredNotMappedGroupAndParameterList.Remove(FilteredNotMappedGroupAndParameterList.Where(p => p.Id == SelectedParameter.Id && p.IsParameter == SelectedParameter.IsParameter).FirstOrDefault());
         }
 
         /// <summary>
@@ -326,14 +332,19 @@ namespace Honeywell.TalriVan.HP3000SmartClient.ViewModel
         /// </summary>
         private void RemoveParameter()
         {
+            if (SelectedGroupParameter == null)
+                return;
             GroupsAndParameter groupAndParameter = new GroupsAndParameter();
             groupAndParameter.Id = SelectedGroupParameter.Id;
             groupAndParameter.Name = SelectedGroupParameter.Name;
             groupAndParameter.IsParameter = SelectedGroupParameter.IsParameter;
 
-            // Removes by id first, then adds a copy to the candidates, so the member disappears
-            // even if the selected instance is not the one in the list.
-            FilteredMappedGroupAndParameterList.Remove(FilteredMappedGroupAndParameterList.Where(p => p.Id == SelectedGroupParameter.Id).FirstOrDefault());
+            // Removes by id and kind first, from the full member list and from the shown one, then
+            // adds a copy to the candidates, so the member disappears even if the selected
+            // instance is not the one in the list. When both lists are the same instance, the
+            // second Remove finds nothing.
+            _selectedGroupParameterList.Remove(FilteredMappedGroupAndParameterList.Where(p => p.Id == SelectedGroupParameter.Id && p.IsParameter == SelectedGroupParameter.IsParameter).FirstOrDefault());
+            FilteredMappedGroupAndParameterList.Remove(FilteredMappedGroupAndParameterList.Where(p => p.Id == SelectedGroupParameter.Id && p.IsParameter == SelectedGroupParameter.IsParameter).FirstOrDefault());
             FilteredNotMappedGroupAndParameterList.Add(groupAndParameter);
 
         }
@@ -349,7 +360,9 @@ namespace Honeywell.TalriVan.HP3000SmartClient.ViewModel
             group.Name = GroupName;
             group.Header = GroupHeader;
             // A group type has to be chosen before saving; in create mode nothing sets one
-            // beforehand.
+            // beforehand, so OK does nothing until one is picked.
+            if (SelectedGroupType == null)
+                return;
             group.GroupTypeId = SelectedGroupType.Id;
             group.AdditionalData = AdditionalData;
             
@@ -358,15 +371,15 @@ namespace Honeywell.TalriVan.HP3000SmartClient.ViewModel
             else
                 group.Id = -1;
 
-            // Splits the shown members by kind into two comma-separated id lists in display order,
-            // e.g. settings 7 and 9 with group 4 give "7,9" and "4". Items whose kind is neither 0
-            // nor 1 are left out of both.
-            for (int i = 0; i < FilteredMappedGroupAndParameterList.Count(); i++)
+            // Splits all members, also those hidden by the search, by kind into two comma-separated
+            // id lists in display order, e.g. settings 7 and 9 with group 4 give "7,9" and "4".
+            // Items whose kind is neither 0 nor 1 are left out of both.
+            for (int i = 0; i < _selectedGroupParameterList.Count(); i++)
             {
-                if (FilteredMappedGroupAndParameterList[i].IsParameter == 1)
-                    parameters = parameters + FilteredMappedGroupAndParameterList[i].Id.ToString() + ",";
-                else if (FilteredMappedGroupAndParameterList[i].IsParameter == 0)
-                    groups = groups + FilteredMappedGroupAndParameterList[i].Id.ToString() + ",";
+                if (_selectedGroupParameterList[i].IsParameter == 1)
+                    parameters = parameters + _selectedGroupParameterList[i].Id.ToString() + ",";
+                else if (_selectedGroupParameterList[i].IsParameter == 0)
+                    groups = groups + _selectedGroupParameterList[i].Id.ToString() + ",";
             }
             if (parameters.Length > 0)
             {
@@ -509,7 +522,7 @@ namespace Honeywell.TalriVan.HP3000SmartClient.ViewModel
             List<GroupsAndParameter> SelectedMatchedGroupAndParameterList = _selectedGroupParameterList.Where(p => p.Name.IndexOf(_searchMappedGroupParametersText, 0, StringComparison.CurrentCultureIgnoreCase) != -1).ToList();
             // Filtering replaces the shown list with a new collection, so after a search the shown
             // list is no longer the member list; items added, removed or moved afterwards change
-            // only the copy, and Save reads the copy.
+            // the member list as well, and Save reads the member list.
             FilteredMappedGroupAndParameterList = new ObservableCollection<GroupsAndParameter>(SelectedMatchedGroupAndParameterList);
             RaisePropertyChanged("FilteredMappedGroupAndParameterList");
         }
@@ -519,9 +532,10 @@ namespace Honeywell.TalriVan.HP3000SmartClient.ViewModel
             List<int> showFilters = new List<int>();
 
 
-            // Reloads candidates from the service on every filter change, so items moved to the
-            // member list in this dialog but not yet saved come back as candidates here.
-            FilteredNotMappedGroupAndParameterList = new ObservableCollection<GroupsAndParameter>(_groupService.GetNotMppedGroupsAndParametersForGroup(SelectedGroup != null ? SelectedGroup.Id : -1).ToList());
+            // Reloads candidates from the service on every filter change: the saved candidates and
+            // saved members, less the current members, so moves not yet saved are kept.
+            int groupId = SelectedGroup != null ? SelectedGroup.Id : -1;
+            FilteredNotMappedGroupAndParameterList = new ObservableCollection<GroupsAndParameter>(_groupService.GetNotMppedGroupsAndParametersForGroup(groupId).Concat(_groupService.GetMppedGroupsAndParametersForGroup(groupId)).Where(p => !_selectedGroupParameterList.Any(m => m.Id == p.Id && m.IsParameter == p.IsParameter)).ToList());
 
             if (_showGroups)
                 showFilters.Add(0);
@@ -625,6 +639,9 @@ namespace Honeywell.TalriVan.HP3000SmartClient.ViewModel
                 if (index > 0)
                 {
                     FilteredMappedGroupAndParameterList.Move(index, index - 1);
+                    // Under a search the full member list takes the same step past the neighbour.
+                    if (FilteredMappedGroupAndParameterList != _selectedGroupParameterList)
+                        _selectedGroupParameterList.Move(_selectedGroupParameterList.IndexOf(SelectedGroupParameter), _selectedGroupParameterList.IndexOf(FilteredMappedGroupAndParameterList[index]));
                 }
             }
         }
@@ -643,6 +660,9 @@ namespace Honeywell.TalriVan.HP3000SmartClient.ViewModel
                 if (index >= 0 && index < FilteredMappedGroupAndParameterList.Count - 1)
                 {
                     FilteredMappedGroupAndParameterList.Move(index, index + 1);
+                    // Under a search the full member list takes the same step past the neighbour.
+                    if (FilteredMappedGroupAndParameterList != _selectedGroupParameterList)
+                        _selectedGroupParameterList.Move(_selectedGroupParameterList.IndexOf(SelectedGroupParameter), _selectedGroupParameterList.IndexOf(FilteredMappedGroupAndParameterList[index]));
                 }
             }
         }
