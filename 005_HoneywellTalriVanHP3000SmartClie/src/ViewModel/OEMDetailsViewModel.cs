@@ -349,10 +349,10 @@ namespace Honeywell.TalriVan.HP3000SmartClient.ViewModel
         /// </summary>
         public void FilterNotMappedProducts()
         {
-            // The source list is rebuilt from GetAllProducts on every search. Items moved with the
-            // ">>" and "<<" buttons are not carried over from the current list.
+            // The source list is rebuilt from GetAllProducts on every search, less the products in
+            // the complete mapped list (Temp), so moves made with the ">>" and "<<" buttons are kept.
             FilteredNotMappedProductList = new ObservableCollection<ProductDetail>(
-                _productService.GetAllProducts().ToList());
+                _productService.GetAllProducts().Where(p => !FilteredMappedProductListTemp.Any(m => m.ProductId == p.Id)).ToList());
             var filteredNotMappedProduct = FilteredNotMappedProductList.Where(p => p.Name.
                 IndexOf(_searchNotMappedProductText, 0, StringComparison.CurrentCultureIgnoreCase) != -1).ToList();
 
@@ -392,11 +392,12 @@ namespace Honeywell.TalriVan.HP3000SmartClient.ViewModel
             oem.CreatedBy = _mainViewModel.CurrentUser.Id;
             oem.CreatedDate = DateTime.Now;
 
-            // The mapped product ids are joined into one comma-separated string. For example, ids
-            // 3, 7 and 12 give "3,7,12," here.
-            for (int i = 0; i < FilteredMappedProductList.Count(); i++)
+            // The ids of the complete mapped list (Temp), also those hidden by the search, are
+            // joined into one comma-separated string. For example, ids 3, 7 and 12 give "3,7,12,"
+            // here.
+            for (int i = 0; i < FilteredMappedProductListTemp.Count(); i++)
             {
-                productIds += FilteredMappedProductList[i].ProductId.ToString() + ",";
+                productIds += FilteredMappedProductListTemp[i].ProductId.ToString() + ",";
             }
             // This drops the trailing comma, so "3,7,12," becomes "3,7,12". With no mapped
             // products the string stays empty and nothing is removed.
@@ -439,9 +440,10 @@ namespace Honeywell.TalriVan.HP3000SmartClient.ViewModel
             productDetail.ProductId = SelectedProduct.Id;
             productDetail.Name = SelectedProduct.Name;
             FilteredMappedProductList.Add(productDetail);
-            // After an add, Temp and FilteredMappedProductList point to the same instance again.
-            // The next mapped-product search therefore starts from this list.
-            FilteredMappedProductListTemp = FilteredMappedProductList;
+            // While a search shows a filtered copy, the complete list in Temp gets the product as
+            // well, so the next mapped-product search still starts from every mapped product.
+            if (FilteredMappedProductListTemp != FilteredMappedProductList)
+                FilteredMappedProductListTemp.Add(productDetail);
             // FirstOrDefault returns null when the id is not in the list. Remove(null) then finds
             // nothing to remove and leaves the list as it is.
             FilteredNotMappedProductList.Remove(FilteredNotMappedProductList.
