@@ -245,7 +245,9 @@ public class MemoryMapConfigViewModel : TabViewModelBase
     }
 
     /// <summary>
-    /// Rebuilds the not-mapped list from the service on every call, then keeps names that contain
+    /// Rebuilds the not-mapped list from the service on every call, from the selected map's saved
+    /// not-mapped and mapped entries less the entries now in Temp, so moves not yet saved are kept.
+    /// Then it keeps names that contain
     /// the search text (case-insensitive, current culture). With a type filter on, it also keeps
     /// only IsParameter 0 (group) and/or 1 (parameter). Example: text "temp" with only groups
     /// ticked keeps "TempGroup" and drops a parameter named "TempSensor".
@@ -253,7 +255,8 @@ public class MemoryMapConfigViewModel : TabViewModelBase
     public void FilterNotMappedGroupNparmeterList()
     {
         var showFilters = new List<int>();
-        FilteredNotMappedGroupAndParameterList = new ObservableCollection<GroupsAndParameter>(_memoryMapService.GetNotMappedGroupNParameterForMemoryMap(1).ToList());
+        int memoryMapId = SelectedMemoryMap?.Id ?? 0;
+        FilteredNotMappedGroupAndParameterList = new ObservableCollection<GroupsAndParameter>(_memoryMapService.GetNotMappedGroupNParameterForMemoryMap(memoryMapId).Concat(_memoryMapService.GetMappedGroupNParameterForMemoryMap(memoryMapId)).Where(p => !FilteredMappedGroupAndParameterListTemp.Any(m => m.Id == p.Id && m.IsParameter == p.IsParameter)).ToList());
         if (_showGroups) showFilters.Add(0);
         if (_showParameters) showFilters.Add(1);
 
@@ -284,11 +287,12 @@ public class MemoryMapConfigViewModel : TabViewModelBase
     }
 
     /// <summary>
-    /// Requires a selection, because SelectedParameter is dereferenced without a check. The mapped
-    /// entry is a new object, and any IsParameter other than 1 is stored as 0 (group).
+    /// Does nothing without a selection. The mapped entry is a new object, and any IsParameter
+    /// other than 1 is stored as 0 (group).
     /// </summary>
     private void MoveToSelectedParameter()
     {
+        if (SelectedParameter == null) return;
         var groupsandParam = new GroupsAndParameter();
         groupsandParam.Id = SelectedParameter.Id;
         groupsandParam.Name = SelectedParameter.Name;
@@ -300,41 +304,50 @@ public class MemoryMapConfigViewModel : TabViewModelBase
             groupsandParam.IsParameter = 0;
         }
         FilteredMappedGroupAndParameterList.Add(groupsandParam);
-        // Matches on Id only and removes the first hit. If nothing matches, Remove(null) returns
-        // false and the list is unchanged.
-        FilteredNotMappedGroupAndParameterList.Remove(FilteredNotMappedGroupAndParameterList.Where(p => p.Id == SelectedParameter.Id).FirstOrDefault());
+        // While a search shows a filtered copy, Temp gets the entry as well.
+        if (FilteredMappedGroupAndParameterListTemp != FilteredMappedGroupAndParameterList)
+            FilteredMappedGroupAndParameterListTemp.Add(groupsandParam);
+        // Matches on Id and IsParameter, as a group and a parameter may share an id, and removes
+        // the first hit. If nothing matches, Remove(null) returns false and the list is unchanged.
+        FilteredNotMappedGroupAndParameterList.Remove(FilteredNotMappedGroupAndParameterList.Where(p => p.Id == SelectedParameter.Id && p.IsParameter == SelectedParameter.IsParameter).FirstOrDefault());
     }
 
     /// <summary>
-    /// Reverse of MoveToSelectedParameter. Needs SelectedGroupParameter set, and copies IsParameter
-    /// unchanged.
+    /// Reverse of MoveToSelectedParameter. Does nothing without SelectedGroupParameter, and copies
+    /// IsParameter unchanged. The entry leaves Temp too; when both are the same instance, the second
+    /// Remove finds nothing.
     /// </summary>
     private void RemoveParameter()
     {
+        if (SelectedGroupParameter == null) return;
 
         var groupsandParam = new GroupsAndParameter();
         groupsandParam.Id = SelectedGroupParameter.Id;
         groupsandParam.Name = SelectedGroupParameter.Name;
         groupsandParam.IsParameter = SelectedGroupParameter.IsParameter;
-        FilteredMappedGroupAndParameterList.Remove(FilteredMappedGroupAndParameterList.Where(p => p.Id == SelectedGroupParameter.Id).FirstOrDefault());
+        FilteredMappedGroupAndParameterListTemp.Remove(FilteredMappedGroupAndParameterList.Where(p => p.Id == SelectedGroupParameter.Id && p.IsParameter == SelectedGroupParameter.IsParameter).FirstOrDefault());
+        FilteredMappedGroupAndParameterList.Remove(FilteredMappedGroupAndParameterList.Where(p => p.Id == SelectedGroupParameter.Id && p.IsParameter == SelectedGroupParameter.IsParameter).FirstOrDefault());
         FilteredNotMappedGroupAndParameterList.Add(groupsandParam);
     }
 
     /// <summary>
-    /// Builds comma-separated id strings from the mapped list. IsParameter 1 goes to the parameter
+    /// Builds comma-separated id strings from the whole mapped list (Temp), also the entries hidden
+    /// by the mapped search, and saves them to the selected map; without a map it does nothing.
+    /// IsParameter 1 goes to the parameter
     /// ids, 0 to the group ids, and any other value is left out. Example: (5, parameter), (7,
     /// group), (9, parameter) gives "5,9" and "7".
     /// </summary>
     private void Save_Click()
     {
+        if (SelectedMemoryMap == null) return;
         var selectedParametersId = string.Empty;
         var selectedGroupsId = string.Empty;
-        for (int count = 0; count < FilteredMappedGroupAndParameterList.Count(); count++)
+        for (int count = 0; count < FilteredMappedGroupAndParameterListTemp.Count(); count++)
         {
-            if (FilteredMappedGroupAndParameterList[count].IsParameter == 1)
-                selectedParametersId = selectedParametersId + FilteredMappedGroupAndParameterList[count].Id.ToString() + ",";
-            else if (FilteredMappedGroupAndParameterList[count].IsParameter == 0)
-                selectedGroupsId = selectedGroupsId + FilteredMappedGroupAndParameterList[count].Id.ToString() + ",";
+            if (FilteredMappedGroupAndParameterListTemp[count].IsParameter == 1)
+                selectedParametersId = selectedParametersId + FilteredMappedGroupAndParameterListTemp[count].Id.ToString() + ",";
+            else if (FilteredMappedGroupAndParameterListTemp[count].IsParameter == 0)
+                selectedGroupsId = selectedGroupsId + FilteredMappedGroupAndParameterListTemp[count].Id.ToString() + ",";
         }
         // Strips the trailing comma. A type with no mapped entries stays an empty string.
         if (selectedParametersId.Length > 0)
@@ -345,7 +358,7 @@ public class MemoryMapConfigViewModel : TabViewModelBase
         if (selectedGroupsId.Length > 0)
             selectedGroupsId = selectedGroupsId.Remove(selectedGroupsId.LastIndexOf(","));
 
-        _memoryMapService.AddMemoryMapConfigurations(1, selectedParametersId, selectedGroupsId);
+        _memoryMapService.AddMemoryMapConfigurations(SelectedMemoryMap.Id, selectedParametersId, selectedGroupsId);
         MessageBoxHelper.ShowLocalizedMessageAsync(MainViewModel.Window, "S_Info", "S_Add_Success");
     }
     /// <summary>
