@@ -51,9 +51,8 @@ namespace Honeywell.TalriVan.HP3000SmartClient.Utilities
         private List<ParameterTypeOptionDetail> parameterTypeOptionDetailList;
         private HP3000Entities entities=new HP3000Entities();
         private HP2000DBParser hp2000DbParser;
-        public CDBoxConfiguration(String fileName)
+        public CDBoxConfiguration(String fileName, String hdtFile, String nextGenDBFilePath)
         {            
-            String hdtFile = @"C:\_Office\HP3000_Windows_App\System\HP2000 4_59b.hdt";
             hp2000DbParser = new HP2000DBParser(hdtFile);
 
             _fileName = fileName;
@@ -173,10 +172,10 @@ namespace Honeywell.TalriVan.HP3000SmartClient.Utilities
                         }
 
                     }
-                // Each slot first gets the parser's default product for this OEM position. The
-                // loop below then replaces it with the file's item wherever a default matches that
-                // item, and copies the file's options into that column.
-                int i = hp2000DbParser.OemProducts[OEM_ID, cc];
+                // Each slot gets the file's own item, after the mapping above, so the group and
+                // its options come from the same file column whatever the order of the items. The
+                // loop below copies the file's options into that column and keeps the file's item.
+                int i = Convert.ToInt32(item);
                        
                         ProjectItems[0, cc] = i.ToString();
                         for (int jj = 0; jj < menuItemCount; ++jj)
@@ -220,24 +219,23 @@ namespace Honeywell.TalriVan.HP3000SmartClient.Utilities
                  }
 
             }
-            // The ".mls" search is case-sensitive. If the name lacks it, LastIndexOf returns -1
-            // and Substring throws.
-            String savePath = fileName.Substring(0, fileName.LastIndexOf(".mls"));
+            // The ".mls" search ignores case. If the name lacks it, LastIndexOf returns -1 and
+            // Substring throws.
+            String savePath = fileName.Substring(0, fileName.LastIndexOf(".mls", StringComparison.OrdinalIgnoreCase));
           
             // The .cfg file is written before the .mls file is rebuilt, so a failure in the
             // rebuild still leaves the .cfg on disk.
             _generateConfig(savePath);
-            _generateMLSFile();
+            _generateMLSFile(savePath, nextGenDBFilePath);
 
         }
 
         private BinaryReader nextGenDBBinaryReader = null;
         private BHeader bHeader = new BHeader();
-        private void _generateMLSFile()
+        private void _generateMLSFile(String savePath, String nextGenDBFilePath)
         {
             //Generating MLS File
-            string cfgFilePath = @"C:\Users\user01\Desktop\Cnfgs\1.cfg";
-            string nextGenDBFilePath = @"C:\Users\user01\Desktop\HP3000DB.dat";
+            string cfgFilePath = savePath + ".cfg";
 
 
          nextGenDBBinaryReader = new BinaryReader(File.Open(nextGenDBFilePath, FileMode.Open, FileAccess.Read, FileShare.Read));
@@ -320,7 +318,7 @@ namespace Honeywell.TalriVan.HP3000SmartClient.Utilities
             //***********************************    
             List<GroupDetail> dbGroups = _dbEntities.GroupDetails.Where(g => g.GroupTypeId < 6).ToList();
 
-            using (TextWriter tw = File.CreateText(@"C:\Users\user01\Desktop\Cnfgs\1_Generated.mls"))
+            using (TextWriter tw = File.CreateText(savePath + "_Generated.mls"))
             {
                 tw.WriteLine("38DD");
                 // Each number is written with a leading space, which matches the layout of the
@@ -348,8 +346,9 @@ namespace Honeywell.TalriVan.HP3000SmartClient.Utilities
                 {
                     List<Param> tempParamList=ParamList.Where(gp => gp.GroupId==groups[i].BGroup.Id).ToList();
 
-                    // The flag below skips only menu index 0 of the first group. Later groups
-                    // write every menu index, including 0.
+                    // The flag below skips menu index 0 of every group, as the file read above
+                    // has no option row for menu 0.
+                    isFirstItem = true;
                     for (int j = 0; j < hp2000DbParser.QtyMenuItems; j++)
                     {
                         if (!isFirstItem)
