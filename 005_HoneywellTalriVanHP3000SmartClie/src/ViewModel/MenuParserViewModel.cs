@@ -27,6 +27,8 @@ namespace Honeywell.TalriVan.HP3000SmartClient.ViewModel
 
         private ObservableCollection<MenuModel> _menus;
         private ObservableCollection<NavItem> _navItems;
+        // The menu of each breadcrumb, at the same index as its crumb in _navItems.
+        private List<BMenu> _navMenus = new List<BMenu>();
         private BinaryDBParcerViewModel _dbParcerViewModel;
         private RelayCommand<object> _loadMenuCommand;
         private IMenuService _menuService;
@@ -83,6 +85,7 @@ namespace Honeywell.TalriVan.HP3000SmartClient.ViewModel
             // find which crumb to go back to.
             nav.NavigateCommandFired += new Action<object>(nav_NavigateCommandFired);
             _navItems.Add(nav);
+            _navMenus.Add(menu);
 
             RaisePropertyChanged("Menus");
             RaisePropertyChanged("NavItems");
@@ -92,7 +95,8 @@ namespace Honeywell.TalriVan.HP3000SmartClient.ViewModel
 
         /// <summary>
         /// Going back keeps every breadcrumb up to and including the clicked one. With four crumbs
-        /// and a click on the second (index 1), the items at indexes 2 and 3 are removed.
+        /// and a click on the second (index 1), the items at indexes 2 and 3 are removed, and the
+        /// children of the clicked crumb's menu are listed again.
         /// </summary>
         private void nav_NavigateCommandFired(object obj)
         {
@@ -114,9 +118,11 @@ namespace Honeywell.TalriVan.HP3000SmartClient.ViewModel
                     if (i > navItemIndex)
                     {
                         _navItems.Remove(nav);
+                        _navMenus.RemoveAt(navItemIndex + 1);
                     }
                     i++;
                 }
+                LoadMenusForSelectedParent(_navMenus[navItemIndex]);
             }
         }
 
@@ -156,6 +162,7 @@ namespace Honeywell.TalriVan.HP3000SmartClient.ViewModel
             nav.Id = m.Id;
             nav.NavigateCommandFired += new Action<object>(nav_NavigateCommandFired);
             _navItems.Add(nav);
+            _navMenus.Add(menu);
             LoadMenusForSelectedParent(menu);
         }
 
