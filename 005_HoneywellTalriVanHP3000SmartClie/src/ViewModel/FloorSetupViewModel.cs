@@ -134,6 +134,14 @@ namespace Honeywell.TalriVan.HP3000SmartClient.ViewModel
                         {
                             FloorViewModel level2 = new FloorViewModel(_mainViewModel, _level2 + " " + ii.ToString(), Guid.NewGuid());
                             level1.AddChild(level2);
+                            if (_level3Number > 0)
+                            {
+                                for (int iii = 0; iii < _level3Number; iii++)
+                                {
+                                    FloorViewModel level3 = new FloorViewModel(_mainViewModel, _level3 + " " + iii.ToString(), Guid.NewGuid());
+                                    level2.AddChild(level3);
+                                }
+                            }
                         }
                     }
                 }
