@@ -65,9 +65,9 @@ namespace Honeywell.TalriVan.HP3000SmartClient.ViewModel.ProjectEditor
                     this.ParameterConfigList.Add(pc);
                 }
 
-                // The sorted sequence is never stored or enumerated, so rows keep cache order; a
-                // row with null ParameterDetail would throw once it is enumerated.
-                var sortedList = this.ParameterConfigList.OrderBy(p => p.ParameterDetail.Name);
+                // The rows are replaced by a copy ordered by name; a row with no ParameterDetail
+                // sorts first.
+                this.ParameterConfigList = new ObservableCollection<ParameterConfig>(this.ParameterConfigList.OrderBy(p => p.ParameterDetail != null ? p.ParameterDetail.Name : null));
             }
         }
 
