@@ -1,4 +1,6 @@
+using System.Linq;
 using Honeywell.TalriVan.HP3000SmartClient.ViewModel;
+using Honeywell.TalriVan.HP3000SmartClient.ViewModel.ProjectEditor;
 using Xunit;
 
 namespace QuickSetPro.Tests
@@ -29,6 +31,39 @@ namespace QuickSetPro.Tests
 
             Assert.Equal("Transferring", viewModel.FirstMessage);
             Assert.True(viewModel.IsProgressVisible);
+        }
+
+        // A pasted product keeps its category, so a double-click on it opens its dialog; copying
+        // with no row selected keeps the earlier copy.
+        [Fact]
+        public void ConfiguredProductCopyKeepsTheCategoryAndNeedsASelection()
+        {
+            var list = new ConfiguredProductListViewModel(null);
+            list.CopyCommand.Execute(null);
+            list.Selected = new ConfiguredProductViewModel { Name = "CDW", ProductId = 7, ProductCategoryId = 3 };
+            list.CopyCommand.Execute(null);
+            list.Selected = null;
+            list.CopyCommand.Execute(null);
+            list.PasteCommand.Execute(null);
+
+            var pasted = Assert.Single(list.ProductList);
+            Assert.Equal("CDW", pasted.Name);
+            Assert.Equal(3, pasted.ProductCategoryId);
+        }
+
+        // A message set after construction takes its place in the list, and its changes refresh it.
+        [Fact]
+        public void StatusBarMessageSetLaterIsListedAndFollowed()
+        {
+            var statusBar = new StatusBarViewModel(null);
+            var message = new StatusBarMessage { Message = "Connected" };
+            statusBar.MiddleStatusBarMessage = message;
+            int refreshes = 0;
+            statusBar.PropertyChanged += (sender, e) => { if (e.PropertyName == "StatusBarMessageList") refreshes++; };
+            message.Message = "Rebooting";
+
+            Assert.Same(message, statusBar.StatusBarMessageList[1]);
+            Assert.Equal(1, refreshes);
         }
     }
 }

@@ -16,8 +16,8 @@ namespace Honeywell.TalriVan.HP3000SmartClient.ViewModel
         // ReSharper disable once InconsistentNaming
         private List<StatusBarMessage> _StatusBarMessageList;
         /// <summary>
-        /// The list keeps the objects made in the constructor, so the setters below do not replace
-        /// list entries.
+        /// The setters below replace the message's entry in the list and subscribe the new message
+        /// in place of the old one.
         /// </summary>
         private StatusBarMessage _leftStatusBarMessage;
         private StatusBarMessage _middleStatusBarMessage;
@@ -28,7 +28,10 @@ namespace Honeywell.TalriVan.HP3000SmartClient.ViewModel
             get { return _leftStatusBarMessage; }
             set
             {
+                _leftStatusBarMessage.PropertyChanged -= _leftStatusBarMessage_PropertyChanged;
                 _leftStatusBarMessage = value;
+                _StatusBarMessageList[0] = value;
+                value.PropertyChanged += _leftStatusBarMessage_PropertyChanged;
                 RaisePropertyChanged("LeftStatusBarMessage");
                 // Every setter raises StatusBarMessageList, even when the list itself is
                 // unchanged.
@@ -40,7 +43,10 @@ namespace Honeywell.TalriVan.HP3000SmartClient.ViewModel
             get { return _middleStatusBarMessage; }
             set
             {
+                _middleStatusBarMessage.PropertyChanged -= _leftStatusBarMessage_PropertyChanged;
                 _middleStatusBarMessage = value;
+                _StatusBarMessageList[1] = value;
+                value.PropertyChanged += _leftStatusBarMessage_PropertyChanged;
                 RaisePropertyChanged("MiddleStatusBarMessage");
                 RaisePropertyChanged("StatusBarMessageList");
             }
@@ -50,7 +56,10 @@ namespace Honeywell.TalriVan.HP3000SmartClient.ViewModel
             get { return _rightStatusBarMessage; }
             set
             {
+                _rightStatusBarMessage.PropertyChanged -= _leftStatusBarMessage_PropertyChanged;
                 _rightStatusBarMessage = value;
+                _StatusBarMessageList[2] = value;
+                value.PropertyChanged += _leftStatusBarMessage_PropertyChanged;
                 RaisePropertyChanged("RightStatusBarMessage");
                 RaisePropertyChanged("StatusBarMessageList");
             }
@@ -95,8 +104,7 @@ namespace Honeywell.TalriVan.HP3000SmartClient.ViewModel
             _StatusBarMessageList.Add(_middleStatusBarMessage);
             _StatusBarMessageList.Add(_rightStatusBarMessage);
 
-            // A message assigned later through a setter is not subscribed, so its own changes do
-            // not refresh the list.
+            // A message assigned later through a setter is subscribed by that setter.
             _leftStatusBarMessage.PropertyChanged += _leftStatusBarMessage_PropertyChanged;
             _middleStatusBarMessage.PropertyChanged += _leftStatusBarMessage_PropertyChanged;
             _rightStatusBarMessage.PropertyChanged += _leftStatusBarMessage_PropertyChanged;

@@ -15,8 +15,8 @@ using System.Windows.Input;
 namespace Honeywell.TalriVan.HP3000SmartClient.ViewModel.ProjectEditor
 {
     /// <summary>
-    /// Holds the configured products and the current selection. Copy, paste and double-click all
-    /// act on Selected, so they assume a row has been chosen first.
+    /// Holds the configured products and the current selection. Copy and double-click act on
+    /// Selected; a double-click assumes a row has been chosen first.
     /// </summary>
     public class ConfiguredProductListViewModel : ViewModelBase, IDropable
     {
@@ -152,12 +152,13 @@ namespace Honeywell.TalriVan.HP3000SmartClient.ViewModel.ProjectEditor
 
         ConfiguredProductViewModel copiedItem;
         /// <summary>
-        /// Keeps only Name and ProductId. ProductCategoryId is not copied, so the pasted item's
-        /// category is 0 and a double-click on it opens no dialog.
+        /// Keeps Name, ProductId and ProductCategoryId, so a double-click on the pasted item opens
+        /// the same dialog. With no row selected, the previous copy is kept.
         /// </summary>
         private void Copy()
         {
-            copiedItem = new ConfiguredProductViewModel() { Name = selected.Name, ProductId = selected.ProductId };
+            if (selected != null)
+                copiedItem = new ConfiguredProductViewModel() { Name = selected.Name, ProductId = selected.ProductId, ProductCategoryId = selected.ProductCategoryId };
         }
 
 
@@ -182,7 +183,7 @@ namespace Honeywell.TalriVan.HP3000SmartClient.ViewModel.ProjectEditor
         {
             if (copiedItem != null)
             {
-                this.ProductList.Add(new ConfiguredProductViewModel() { Name = copiedItem.Name, ProductId = copiedItem.ProductId });
+                this.ProductList.Add(new ConfiguredProductViewModel() { Name = copiedItem.Name, ProductId = copiedItem.ProductId, ProductCategoryId = copiedItem.ProductCategoryId });
             }
         }
 
