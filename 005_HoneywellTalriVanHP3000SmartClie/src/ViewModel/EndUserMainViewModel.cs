@@ -395,7 +395,10 @@ namespace Honeywell.TalriVan.HP3000SmartClient.ViewModel
 		private void SynchronizeWithServer_ForPCApp_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
 		{
 			FirstMessage = "S_Ready";
-			object data = e.Result;
+			// A sync that threw is logged and taken as false, as when the server was not reached.
+			if (e.Error != null)
+				LogUtility.Logger.LogException(e.Error);
+			object data = e.Error == null ? e.Result : false;
 			// The result is true after a successful sync, or when there was no internet but a
 			// local repository already existed. In that offline case DoWork has already shown the
 			// "unable to connect" message.
@@ -410,7 +413,7 @@ namespace Honeywell.TalriVan.HP3000SmartClient.ViewModel
 			{
 				IsCheckUpdateEnabled = true;
 				// Passing true suppresses a second "unable to connect to update server" message,
-				// because DoWork has already shown a message for this case.
+				// because DoWork has already shown a message when it found no connection.
 				bool hasNoConnectionErrorMessageShown = true;
 				_InializeDevice(hasNoConnectionErrorMessageShown);//hasNoConnectionErrorMessageShown = true to supress this message - M_Unable_to_connect_to_update_server
 			}
@@ -589,7 +592,10 @@ namespace Honeywell.TalriVan.HP3000SmartClient.ViewModel
 		private void SynchronizeWithServerForDevice_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
 		{
 			FirstMessage = "S_Ready";
-			object data = e.Result;
+			// A sync that threw starts no device update.
+			if (e.Error != null)
+				LogUtility.Logger.LogException(e.Error);
+			object data = e.Error == null ? e.Result : false;
 			if ((bool)data)
 			{
 				// This runs only when DoWork returned true, meaning a sync succeeded or an earlier
@@ -660,9 +666,8 @@ namespace Honeywell.TalriVan.HP3000SmartClient.ViewModel
 
 				// The three branches rebuild the emulator folder in stages. A missing root creates
 				// both folders and copies the installed executable; a missing CopyToSDCard folder
-				// recreates it and copies again; only the last branch checks that the installed
-				// executable exists first. File.Copy without overwrite throws if the target
-				// already exists.
+				// recreates it and copies again over any executable left there; only the last
+				// branch checks that the installed executable exists first.
 				if (!Directory.Exists(emulatorLocation))
 				{
 					Directory.CreateDirectory(emulatorLocation);
@@ -672,7 +677,7 @@ namespace Honeywell.TalriVan.HP3000SmartClient.ViewModel
 				else if (!Directory.Exists(dbFileLocation))
 				{
 					Directory.CreateDirectory(dbFileLocation);
-					File.Copy(installedEmulatorLocation, emulatorPath);
+					File.Copy(installedEmulatorLocation, emulatorPath, true);
 				}
 				else if (!File.Exists(emulatorPath))
 				{
@@ -858,14 +863,11 @@ namespace Honeywell.TalriVan.HP3000SmartClient.ViewModel
 				{
 					using (var reader = new BinaryReader(File.Open(updateFiles[j].Key, FileMode.Open, FileAccess.Read)))
 					{
+						// A failed write throws to the caller, so no header announces a partial file.
 						while ((bytesRead = reader.Read(buffer, 0, buffer.Length)) != 0)
 						{
-							try
-							{
-								output.Write(buffer, 0, bytesRead);
-								totalRead += bytesRead;
-							}
-							catch (Exception) { }
+							output.Write(buffer, 0, bytesRead);
+							totalRead += bytesRead;
 						}
 					}
 				}
