@@ -90,16 +90,9 @@ namespace Honeywell.TalriVan.HP3000SmartClient.ViewModel
                 // still creates an empty destination file.
                 while ((readed = reader.Read(inBytes, 0, 65536)) != 0)
                 {
-                    // A failed write is swallowed and the loop moves on to the next chunk, so the
-                    // destination can be shorter than the source and no error reaches the caller.
-                    try
-                    {
-                        outStream.Write(inBytes, 0, readed);
-                        currReaded += readed;
-                    }
-                    catch (Exception)
-                    {
-                    }
+                    // A failed write throws to the caller, so a short copy is not taken as done.
+                    outStream.Write(inBytes, 0, readed);
+                    currReaded += readed;
                 }
             }
         }
@@ -144,11 +137,16 @@ namespace Honeywell.TalriVan.HP3000SmartClient.ViewModel
             }
             catch (FileNotFoundException ex)
             {
-                // The error is shown and logged only when the device is also unavailable;
-                // otherwise the missing file is silently ignored.
+                // A missing device is reported as such; with the device present the firmware
+                // package itself is missing.
                 if (!CheckDeviceUtility.CheckDeviceAvailable())
                 {
                     MessageBoxHelper.ShowLocalizedMessageAsync(_mainViewModel.Window, "H_Error", "M_Device_Not_Found");
+                    LogUtility.Logger.LogException(ex);
+                }
+                else
+                {
+                    MessageBoxHelper.ShowLocalizedMessageAsync(_mainViewModel.Window, "H_Error", "M_No_Rpository_Error");
                     LogUtility.Logger.LogException(ex);
                 }
             }
