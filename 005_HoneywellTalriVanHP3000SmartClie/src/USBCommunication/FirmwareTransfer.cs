@@ -340,6 +340,12 @@ namespace Honeywell.TalriVan.HP3000SmartClient.USBCommunication
         /// <param name="e">RunWorkerCompletedEventArgs</param>
         void doUpdateWorker_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
         {
+            // An exception the work did not catch is reported as an unknown error.
+            if (e.Error != null)
+            {
+                LogUtility.Logger.LogException(e.Error);
+                _errorNumber = ErrorTypes.UnknownError;
+            }
             DisplayMessages();
 
             _mainViewModel.HasDeviceUpdateStarted = false;
