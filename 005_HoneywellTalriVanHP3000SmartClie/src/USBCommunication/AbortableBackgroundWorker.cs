@@ -28,6 +28,11 @@ namespace Honeywell.TalriVan.HP3000SmartClient.USBCommunication
                 e.Cancel = true;
                 Thread.ResetAbort();
             }
+            finally
+            {
+                // The pool thread goes on to other work, which a later Abort must not reach.
+                _workerThread = null;
+            }
         }
 
         public void Abort()
