@@ -594,7 +594,7 @@ namespace Honeywell.TalriVan.HP3000SmartClient.Views
 
                 // The CSV is written next to the log under the same name with .csv. An existing
                 // file of that name is overwritten.
-                string csv = FileName.Replace(".log", ".csv");
+                string csv = Path.ChangeExtension(FileName, ".csv");
                 CSVFileName = csv;
                 OpenCSVVisibility = Visibility.Visible;
                 // The header block has three lines. The first is "Product Name:,<name>". The
@@ -881,8 +881,10 @@ namespace Honeywell.TalriVan.HP3000SmartClient.Views
                         }
                     }
 
-                    // Max and Min need at least one record. On an empty record list they throw,
-                    // after the CSV has already been written.
+                    // Max and Min need at least one record, so a log without records leaves the
+                    // dates and the visible range as they were.
+                    if (myData.DateTime.Count == 0)
+                        return;
                     DateTime logEndDate = (myData.DateTime).Max();
                     DateTime logStartDate = (myData.DateTime).Min();
 
