@@ -134,34 +134,36 @@ namespace Honeywell.TalriVan.HP3000SmartClient
                     //Check Nechwork status
                     if (NetworkUtility.PingHoneywellNetwork())
                     {
-                        var iDb = new HP3000Entities();
-                        var currentUser = Application.Current.Properties["CurrentUser"] as User;
+                        using (var iDb = new HP3000Entities())
+                        {
+                            var currentUser = Application.Current.Properties["CurrentUser"] as User;
 
-                        ELMAH_Error error = new ELMAH_Error();
-                        error.ErrorId = Guid.NewGuid();
-                        error.TimeUtc = DateTime.UtcNow;
-                        error.Application = AppConstants.UserFriendlyAppName;
-                        error.Host = string.Empty;
-                        error.Type = string.Empty;
-                        error.StatusCode = 0;
-                        error.Sequence = 0;
-                        // The inner exception's message and source are preferred when there is
-                        // one, because they usually carry the real cause.
-                        if (e.Exception.InnerException != null)
-                        {
-                            error.Message = e.Exception.InnerException.Message;
-                            error.Source = e.Exception.InnerException.Source;
+                            ELMAH_Error error = new ELMAH_Error();
+                            error.ErrorId = Guid.NewGuid();
+                            error.TimeUtc = DateTime.UtcNow;
+                            error.Application = AppConstants.UserFriendlyAppName;
+                            error.Host = string.Empty;
+                            error.Type = string.Empty;
+                            error.StatusCode = 0;
+                            error.Sequence = 0;
+                            // The inner exception's message and source are preferred when there is
+                            // one, because they usually carry the real cause.
+                            if (e.Exception.InnerException != null)
+                            {
+                                error.Message = e.Exception.InnerException.Message;
+                                error.Source = e.Exception.InnerException.Source;
+                            }
+                            else
+                            {
+                                error.Message = e.Exception.Message;
+                                error.Source = e.Exception.Source;
+                            }
+                            if (currentUser != null)
+                                error.User = currentUser.Id;
+                            error.AllXml = e.Exception.StackTrace;
+                            iDb.ELMAH_Error.Add(error);
+                            iDb.SaveChanges();
                         }
-                        else
-                        {
-                            error.Message = e.Exception.Message;
-                            error.Source = e.Exception.Source;
-                        }
-                        if (currentUser != null)
-                            error.User = currentUser.Id;
-                        error.AllXml = e.Exception.StackTrace;
-                        iDb.ELMAH_Error.Add(error);
-                        iDb.SaveChanges();
                     }
                     ShowException("An unknown error has occurred, please contact the technical support", e.Exception);
                 }

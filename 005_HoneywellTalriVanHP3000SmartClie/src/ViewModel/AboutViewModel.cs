@@ -111,9 +111,10 @@ namespace Honeywell.TalriVan.HP3000SmartClient.ViewModel
         }
         public AboutViewModel(MainViewModelBase mainViewModelbase,MetroWindow window):base(mainViewModelbase,window)
         {
-            // The handler stays attached to the main view model, which outlives this popup, so the
-            // popup is kept alive by that subscription.
+            // The handler is attached to the main view model, which outlives this popup, until the
+            // popup window closes.
             mainViewModelbase.PropertyChanged += new System.ComponentModel.PropertyChangedEventHandler(mainViewModelbase_PropertyChanged);
+            window.Closed += (sender, e) => mainViewModelbase.PropertyChanged -= mainViewModelbase_PropertyChanged;
         }
 
         private void mainViewModelbase_PropertyChanged(object sender, System.ComponentModel.PropertyChangedEventArgs e)

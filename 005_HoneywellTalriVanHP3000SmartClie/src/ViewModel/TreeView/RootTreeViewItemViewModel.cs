@@ -57,10 +57,11 @@ namespace Honeywell.TalriVan.HP3000SmartClient.ViewModel.TreeView
             {
                 var serializer = new System.Xml.Serialization.XmlSerializer(typeof(USBCommunication.Devices));
                 // If the file cannot be parsed, Deserialize throws and the exception leaves the
-                // constructor.
-                System.IO.TextReader reader = new StreamReader(AppConstants.AppDataDownloadCenterLocation + @"\Devices.xml");
-                devices = serializer.Deserialize(reader) as USBCommunication.Devices;
-                reader.Close();
+                // constructor, with the file closed.
+                using (System.IO.TextReader reader = new StreamReader(AppConstants.AppDataDownloadCenterLocation + @"\Devices.xml"))
+                {
+                    devices = serializer.Deserialize(reader) as USBCommunication.Devices;
+                }
             }
 
             for (int i = 0; i < devicesinAppData.Length; i++)
