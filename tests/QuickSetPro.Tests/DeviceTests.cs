@@ -1,9 +1,11 @@
 using System;
+using System.ComponentModel;
 using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Runtime.InteropServices;
 using System.Runtime.Serialization;
+using System.Threading;
 using System.Xml.Linq;
 using Honeywell.TalriVan.HP3000SmartClient.Common;
 using Honeywell.TalriVan.HP3000SmartClient.SoftwareUpgrade;
@@ -144,6 +146,32 @@ namespace QuickSetPro.Tests
             Assert.Equal("1.3.0", upgrader.GetLocalUpdate("1.2.0", false).VersionNumber);
             Assert.Null(upgrader.GetLocalUpdate("1.3.0", false));
             Assert.Null(upgrader.GetLocalUpdate("1.4.0", true));
+        }
+
+        /// <summary>Its thread goes on with other work after the DoWork handlers, and Abort comes then.</summary>
+        class WorkerGoingOn : AbortableBackgroundWorker
+        {
+            public bool ReachedAfterAbort;
+
+            protected override void OnDoWork(DoWorkEventArgs e)
+            {
+                base.OnDoWork(e);
+                try { Abort(); ReachedAfterAbort = true; }
+                catch (ThreadAbortException) { Thread.ResetAbort(); }
+            }
+        }
+
+        [Fact]
+        public void AbortAfterTheWorkHasEndedLeavesTheThreadRunning()
+        {
+            var worker = new WorkerGoingOn();
+            var done = new ManualResetEvent(false);
+            worker.DoWork += (s, e) => { };
+            worker.RunWorkerCompleted += (s, e) => done.Set();
+            worker.RunWorkerAsync();
+
+            Assert.True(done.WaitOne(10000));
+            Assert.True(worker.ReachedAfterAbort);
         }
     }
 }
