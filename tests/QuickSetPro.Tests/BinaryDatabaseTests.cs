@@ -122,7 +122,11 @@ namespace QuickSetPro.Tests
         [Fact]
         public void ParserReadsEveryOemOfTheDatabase()
         {
+            // Where the file is missing, the parser creates none.
             Directory.CreateDirectory(Path.GetDirectoryName(ParserPath));
+            File.Delete(Path.GetFullPath(ParserPath));
+            Assert.Throws<FileNotFoundException>(() => new HP3000BinaryDBParser());
+            Assert.False(File.Exists(Path.GetFullPath(ParserPath)));
             WriteDatabase(ParserPath);
 
             var parser = new HP3000BinaryDBParser();
@@ -133,14 +137,6 @@ namespace QuickSetPro.Tests
             Assert.Equal(new ushort[] { 1, 2 }, oems.Select(o => o.Id));
             Assert.All(oems, o => Assert.Equal(1, o.OEMProductCount));
             Assert.Equal((ushort)17, ((BHeader)Field(parser, "_header")).DBVersionNumber);
-        }
-
-        [Fact]
-        public void ParserCreatesNoFileWhereNoneExists()
-        {
-            File.Delete(ParserPath);
-            Assert.Throws<FileNotFoundException>(() => new HP3000BinaryDBParser());
-            Assert.False(File.Exists(ParserPath));
         }
 
         // A model outside the dummy product table is exported as the final "Unrecognised" entry,

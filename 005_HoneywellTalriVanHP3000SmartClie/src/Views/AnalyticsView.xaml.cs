@@ -588,9 +588,10 @@ namespace Honeywell.TalriVan.HP3000SmartClient.Views
                     _logTypes.AddItem(_logFile.LogForProduct.SupportedLogs[i]);
                 }
                 RaisePropertyChanged("LogTypes");
-                // Needs at least one supported log type, because the first entry is selected by
-                // default.
-                _logTypes[0].IsSelected = true;
+                // The first supported log type, if any, is selected by default; an unrecognised
+                // product has none.
+                if (_logTypes.Count > 0)
+                    _logTypes[0].IsSelected = true;
 
                 // The CSV is written next to the log under the same name with .csv. An existing
                 // file of that name is overwritten.
